@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps the coin, score and checkpoint values loaded from PlayerPrefs in static fields, and hooks
+/// the main UI click.
+/// </summary>
+public class CheckPointMgt : MonoBehaviour
+{
+    public ObjectType objType;
+    public GameObject MainUI;
+
+    public static int coin;  //所有关卡已经获得的金币
+    public static int integral; //所有关卡获得的积分
+    public static string checkpoint;//关卡
+    private static CheckPointMgt instance;
+    private GameObject catchObject;
+    RewardHelper rHelper; 
+
+    public static CheckPointMgt getInstnce()
+    {
+        if (instance == null)
+        {
+            // The instance is created with new instead of AddComponent, so it is not attached to
+            // any GameObject.
+            instance = new CheckPointMgt();
+        }
+        return instance;
+    }
+
+    void Awake()
+    {
+        // With no saved value, the default is 0, and the checkpoint defaults to an empty string.
+        coin = int.Parse(PlayerPrefs.GetInt("coin", 0).ToString());
+        integral = int.Parse(PlayerPrefs.GetInt("integral", 0).ToString());
+        checkpoint = PlayerPrefs.GetString("checkpoint", string.Empty);
+
+        // 如果为空
+        if (MainUI == null)
+        {
+            MainUI = GameObject.Find("MainUI");
+        }
+        // UIEventListener.Get adds the NGUI listener to MainUI if needed. Assigning onClick
+        // replaces any click handler that was already set.
+        UIEventListener.Get(MainUI).onClick = OnBGClick;
+    }
+
+    void Start()
+    {
+        rHelper = RewardHelper.getInstance();
+    }
+
+    void OnBGClick(GameObject btn)
+    {
+
+    }
+
+    void Update()
+    {
+    }
+}

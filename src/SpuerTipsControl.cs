@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class SpuerTipsControl : MonoBehaviour {
+
+
+    /// <summary>
+    /// Screen size is read when the component is created; 450 pixels past each edge keeps the
+    /// banner offscreen.
+    /// </summary>
+    Vector3 startPostion = new Vector3(Screen.width + 450, Screen.height * 2 / 3, 0);
+    Vector3 MidPostion = new Vector3(Screen.width/2, Screen.height * 2 / 3, 0);
+    Vector3 EndPostion = new Vector3(-450, Screen.height * 2 / 3, 0);
+    
+
+	// Use this for initialization
+	void Start () {
+
+
+        this.transform.position = UICamera.mainCamera.ScreenToWorldPoint(startPostion);
+
+       
+	}
+
+    public void OpenSpuerTips()
+    {
+        Invoke("ShowSpuerTips", 1.0f);
+    }
+
+    /// <summary>
+    /// Slides in for 1 s, holds about 1 s, then slides out.
+    /// </summary>
+    void ShowSpuerTips()
+    {
+        this.transform.position = UICamera.mainCamera.ScreenToWorldPoint(startPostion);
+        iTween.MoveTo(this.gameObject, UICamera.mainCamera.ScreenToWorldPoint(MidPostion), 1.0f);
+        Invoke("ShowSpuerTips2", 2.0f);
+    }
+
+    void ShowSpuerTips2()
+    {
+        iTween.MoveTo(this.gameObject, UICamera.mainCamera.ScreenToWorldPoint(EndPostion), 1.0f);
+        // Deactivates after the exit move plus a pause, so OpenSpuerTips needs the object
+        // reactivated to show again.
+        Invoke("HideSpuerTips", 3.0f);
+    }
+
+
+
+    void HideSpuerTips()
+    {
+        this.gameObject.SetActive(false);
+    }
+}
