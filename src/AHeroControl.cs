@@ -329,7 +329,7 @@ public class AHeroControl : MonoBehaviour
         ValueLabelGameObject.transform.position = txtPos;
 
         ValueLabelGameObject.GetComponent<UILabel>().text = "-" + random;
-        uiControl.HurtBlood_Hero = (int)random;
+        uiControl.HurtBlood_Hero = -(int)random;
     }
 
     IEnumerator wait()

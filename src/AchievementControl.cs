@@ -190,7 +190,7 @@ public class AchievementControl :MonoBehaviour
             if(g_EnergyPanel1 != null)
             {
                 UIEnergyBarControl ct1 = g_EnergyPanel1.GetComponent<UIEnergyBarControl>();
-                ct1.TotalEnergyCount = GlobalDataManager.CurrentUser.EnergyCount;
+                ct1.TotalEnergyCount = (float)GlobalDataManager.CurrentUser.EnergyCount;
             }
         }
 

@@ -774,7 +774,7 @@ public class AnimationController : MonoBehaviour
         dizzinessLocation.y += 0.2f;           
         ValueLabelGameObject.transform.position = dizzinessLocation;
         ValueLabelGameObject.GetComponent<UILabel>().text = "-" + fallBlood.ToString();
-        uiControl.HurtBlood_Hero = fallBlood;
+        uiControl.HurtBlood_Hero = -fallBlood;
 
     }
 }

@@ -18,6 +18,7 @@ public class ErrorInfoPop : UIComponent
     {
         mErrorMSG = transform.FindChild("ErrorInfoPop/ErrorMsg").gameObject;
         mBG = transform.FindChild("ErrorInfoPop/ErrorMsg/Background").GetComponent<UISprite>();
+        mMsgLabel = transform.FindChild("ErrorInfoPop/ErrorMsg/Label").GetComponent<UILabel>();
 
         UIEventListener.Get(transform.FindChild("ErrorInfoPop/Shield").gameObject).onClick = OnShieldClick;
     }

@@ -119,9 +119,9 @@ public class PKHeroControl : MonoBehaviour
     {
         initData();
 
-        petAddAttackCount = GlobalDataManager.CurrentUser.CurrentPet.AttackAdd;
-        playerAddAttackCount = GlobalDataManager.CurrentUser.CurrentPlayer.AddHeroAttack;
-        baojiLv = GlobalDataManager.CurrentUser.CurrentPlayer.AddHeroCrit + GlobalDataManager.CurrentUser.CurrentHero.CritRate;
+        petAddAttackCount = (float)GlobalDataManager.CurrentUser.CurrentPet.AttackAdd;
+        playerAddAttackCount = (float)GlobalDataManager.CurrentUser.CurrentPlayer.AddHeroAttack;
+        baojiLv = (float)(GlobalDataManager.CurrentUser.CurrentPlayer.AddHeroCrit + GlobalDataManager.CurrentUser.CurrentHero.CritRate);
     }
 
 

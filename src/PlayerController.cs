@@ -135,7 +135,7 @@ public class PlayerController : MonoBehaviour
             }
             return;
         }
-        if (uiManager.CurrentGameState == AllUIManager.GameState.Start)
+        if (uiManager.CurrentGameState == AllUIManager.GameState.Gaming)
         {
             PlayerMoveControl();
             ArmControl();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Xml;
 using System.Collections.Generic;
-using pomeloclienttest;
 using System.Xml.Serialization;
 using System.IO;
 

@@ -1,0 +1,3 @@
+// Type of the objType field on CheckPointMgt; no values are used.
+public enum ObjectType {
+}

@@ -1,0 +1,5 @@
+// Who an animation task belongs to.
+public enum RoleType {
+	Hero,
+	Monster
+}

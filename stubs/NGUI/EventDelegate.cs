@@ -1,0 +1,3 @@
+// Plain stand-in for NGUI's EventDelegate: only held in lists by the scripts, never called.
+public class EventDelegate {
+}
