@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using UnityEngine;
 
 public static class Program {
@@ -20,14 +19,15 @@ public static class Program {
 		Host.Start("StartScene");
 	}
 
-	// A scene file holds several roots; each is built as a view of its own.
+	// A scene file holds several roots; each is a view of its own.
 	public static void BuildScene(string text) {
-		StringBuilder view = new StringBuilder();
+		List<string> views = new List<string>();
 		foreach (string line in text.Replace("\r", "").Split('\n')) {
-			if (line.Length > 0 && line[0] != ' ' && view.Length > 0) { Host.Build(view.ToString()); view.Clear(); }
-			view.AppendLine(line);
+			if (line.Trim().Length == 0) continue;
+			if (line[0] != ' ') views.Add("");
+			views[views.Count - 1] += line + "\n";
 		}
-		if (view.ToString().Trim().Length > 0) Host.Build(view.ToString());
+		Host.Build(views.ToArray());
 	}
 
 	public static int Main(string[] args) {

@@ -709,13 +709,13 @@ public class AnimationController : MonoBehaviour
         }
         // Yaw 270 means facing back: walk back while moving is allowed. Yaw 90 means facing
         // forward: stand once turning is no longer allowed.
-        if (canMove && (int)gameObject.transform.rotation.eulerAngles.y == 270)
+        if (canMove && Mathf.RoundToInt(gameObject.transform.rotation.eulerAngles.y) == 270)
         {
             actionState = AnimatorState.walk;
             movementState = MovementState.back;
             canRotate = false;                
         }       
-        else if (!canRotate && (int)gameObject.transform.rotation.eulerAngles.y == 90)
+        else if (!canRotate && Mathf.RoundToInt(gameObject.transform.rotation.eulerAngles.y) == 90)
         {            
             actionState = AnimatorState.stand; 
             movementState = MovementState.none;

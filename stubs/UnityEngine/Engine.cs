@@ -257,12 +257,12 @@ namespace UnityEngine {
 			return stub;
 		}
 		// Makes a built tree part of the scene: Awake and OnEnable for its active objects.
-		internal static void MakeLive(GameObject root) {
+		internal static void MakeLive(GameObject root, bool wake = true) {
 			List<GameObject> objs = new List<GameObject>();
 			Walk(root.transform, objs);
 			foreach (GameObject g in objs) g.inScene = true;
 			if (root.transform.parentT == null && !roots.Contains(root)) roots.Add(root);
-			if (root.activeInHierarchy) Activate(root);
+			if (wake && root.activeInHierarchy) Activate(root);
 		}
 
 		internal static void LoadScene() {

@@ -69,10 +69,12 @@ namespace UnityEngine {
 		public static void PressGUI(string text) { GUI.pressed = text; }
 
 		// Builds scene objects from a view description (see Resources), as a scene would hold them.
-		public static GameObject Build(string view) {
-			GameObject root = ViewLoader.Parse(view, "host");
-			Engine.MakeLive(root);
-			return root;
+		// Several views are all made before any Awake runs, as a scene's objects are.
+		public static GameObject Build(params string[] views) {
+			GameObject[] roots = Array.ConvertAll(views, v => ViewLoader.Parse(v, "host"));
+			foreach (GameObject root in roots) Engine.MakeLive(root, false);
+			foreach (GameObject root in roots) if (root.activeInHierarchy) Engine.Activate(root);
+			return roots[0];
 		}
 		// Clicks the object at that path as NGUI's UICamera would.
 		public static void Click(string path) {

@@ -1,0 +1,192 @@
+// Jobs 18, 19, 25: the battle level's setup, catching with the claw and the new-prop hint.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests : GameTest {
+	// The map's part: a started player, a normal level chosen, BattleScene2 loaded.
+	static void LoadLevel(int id, bool propsSeen = true) {
+		Boot();
+		Host.Click("SkipButton");
+		Host.Run(0.5f);
+		GlobalDataManager.gameSetting.isTutorial = false;
+		GlobalDataManager.gCurCensorshipId = GlobalDataManager.gNormalCurCensorshipId = id;
+		if (propsSeen) GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2" }));
+		Application.LoadLevel("BattleScene2");
+		Host.Frame();
+		Host.Frame();
+	}
+	static PlayerController Player { get { return GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>(); } }
+	static GameObject Prop(string name) { return Find("PropContainer/" + name); }
+	static void Tap(float x, float y) {
+		Host.SetMouse(new Vector3(x, y, 0));
+		Host.SetMouseButton(0, true);
+		Host.Frame();
+		Host.SetMouseButton(0, false);
+	}
+	// A tap shoots the claw, which stretches; the host delivers the collision when it touches a prop.
+	static void Shoot() {
+		Tap(200, 600);
+		for (int i = 0; i < 120 && Player.currentState != PlayerController.playerState.catching; i++) Host.Frame();
+		Assert.Equal(PlayerController.playerState.catching, Player.currentState);
+		Host.Frame();
+	}
+	static void Touch(GameObject prop) { prop.SendMessage("OnCollisionEnter", new Collision()); }
+	static void CatchAndLand(string name) {
+		GameObject prop = Prop(name);
+		Shoot();
+		Touch(prop);
+		for (int i = 0; i < 600 && prop != null; i++) Host.Frame();
+		Assert.True(prop == null, name + " never landed");
+	}
+
+	[Fact]
+	public void LevelSetupSpawnsTheLevelsMonsterPropsHeroAndPet() {
+		LoadLevel(9);
+		Assert.Equal(new[] { "common_8_0", "common_10_1", "common_5_2", "buffer_7_3", "common_2_4" }, GameObject.Find("PropContainer").transform.Cast<Transform>().Select(t => t.name));
+		Assert.Equal(new float[] { 50, 150, 12, 5, 50 }, GlobalDataManager.curSceneProp.Select(p => p.worth));
+		Assert.Equal("monster_turtle01(Clone)", GameObject.FindGameObjectWithTag("Monster").name);
+		Assert.Equal("player_battle_01(Clone)", Player.name);
+		Assert.NotNull(Find("Pet/pet_fish(Clone)"));
+		Assert.Equal("第10关", Find("TopRightAnchor/CensorshipLabel").GetComponent<UILabel>().text);
+		Assert.Null(Find("BackGround/Deepsea"));
+		Assert.True(Find("BackGround/ShaTanEffect").activeSelf && Find("BackGround/Island").activeSelf);
+		Assert.True(Find("WaterSurface").GetComponent<BoxCollider>().enabled);
+		Assert.Equal(PropMotionManager.motionWay.UpDown, Prop("common_10_1").GetComponent<PropMotionManager>().MotionWay);
+		Assert.False(Prop("common_10_1").GetComponent<MicroDriftCointrol>().enabled);
+		Assert.True(Prop("common_8_0").GetComponent<MicroDriftCointrol>().enabled);
+	}
+
+	[Fact]
+	public void CountdownFreezesPlayThenOnlyATapOffTheUIShootsTheClaw() {
+		LoadLevel(0);
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(GlobalDataManager.g_isPause && Find("ComboEffect/Three").activeSelf && Find("ComboEffect/CountDownProhibit").activeSelf);
+		Tap(200, 600);
+		Host.Run(6);
+		Assert.Equal(PlayerController.playerState.stand, Player.currentState);
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(GlobalDataManager.g_isPause || Find("ComboEffect/CountDownProhibit") != null);
+		Assert.Equal(AllUIManager.GameState.Gaming, AllUIManager.getInstance().CurrentGameState);
+		Assert.Null(Find("Dialog/NewPropDialog"));
+		Tap(640, 360);
+		Host.Run(1.2f);
+		Assert.Equal(PlayerController.playerState.stand, Player.currentState);
+		Shoot();
+		Assert.True(Player.m_arm.activeSelf);
+	}
+
+	[Fact]
+	public void CountdownOfLevelFourOpensTheShieldSkill() {
+		LoadLevel(3);
+		Host.Run(6);
+		Assert.True(SavedUser.CurrentHero.Skills.Find(s => s.Name == "Shield").IsOpen);
+		Assert.Equal("ui_jiafangyu", Find("DJKButton_3/SkillIcon").GetComponent<UISprite>().spriteName);
+	}
+
+	[Fact]
+	public void AnEggCaughtFliesToTheNestWithItsWorthAndStartsThePet() {
+		LoadLevel(0);
+		Host.Run(6);
+		GameObject egg = Prop("common_8_0");
+		Shoot();
+		Touch(egg);
+		Assert.Equal("EggContainer", egg.transform.parent.name);
+		Assert.DoesNotContain(GlobalDataManager.curSceneProp, p => p.Name == "common_8");
+		for (int i = 0; i < 600 && egg != null; i++) Host.Frame();
+		Assert.True(egg == null);
+		Assert.Contains(50f, GlobalDataManager.nestProp.Concat(GlobalDataManager.petProp).Select(p => p.worth));
+		Host.Frame();
+		Assert.Equal("50", Find("ComboEffect/ValueLabel(Clone)").GetComponent<UILabel>().text);
+		Assert.NotNull(Find("MagicEgg"));
+		Assert.Equal(1, Player.comboAttackTimes);
+	}
+
+	[Fact]
+	public void ABombCaughtDestroysThePropsWithinItsWorthAndTheClawCatchesAgain() {
+		LoadLevel(0);
+		Host.Run(6);
+		GameObject bomb = Prop("buffer_7_3");
+		List<GameObject> props = GameObject.Find("PropContainer").transform.Cast<Transform>().Select(t => t.gameObject).Where(g => g != bomb).ToList();
+		List<GameObject> near = props.Where(g => Vector3.Distance(g.transform.position, bomb.transform.position) < 5).ToList();
+		Assert.NotEmpty(near);
+		Shoot();
+		Touch(bomb);
+		Host.Frame();
+		Assert.True(bomb == null);
+		Assert.Null(GlobalDataManager.curCatchProp);
+		Assert.NotNull(Find("prop_bomb(Clone)"));
+		foreach (GameObject g in props) Assert.Equal(near.Contains(g), g == null);
+		Host.Run(3);
+		GameObject shell = Prop("common_2_4");
+		Shoot();
+		Touch(shell);
+		Assert.Equal("EggContainer", shell.transform.parent.name);
+	}
+
+	[Fact]
+	public void ThreeValuableCatchesInARowShowPraiseAndTheComboBarAndAStoneBreaksTheRun() {
+		LoadLevel(0);
+		Host.Run(6);
+		CatchAndLand("common_8_0");
+		CatchAndLand("common_10_1");
+		CatchAndLand("common_2_4");
+		Host.Frame();
+		Assert.True(Find("ComboEffect/Good").activeSelf);
+		Assert.True(Find("UIPanel/ComboAttackBar").GetComponent<ComboAttackBar>().IsShow);
+		CatchAndLand("common_5_2");
+		Assert.Equal(0, Player.comboAttackTimes);
+	}
+
+	[Fact]
+	public void AnEighthCatchInARowSavesTheComboAchievement() {
+		LoadLevel(0);
+		Host.Run(6);
+		Player.comboAttackTimes = 7;
+		CatchAndLand("common_8_0");
+		List<AchievementData> saved = GlobalFunctionManager.StringToAchievementDataList(PlayerPrefs.GetString(AchievementData.g_KeyName));
+		Assert.Contains(saved, a => a.Type == 1 && a.Id == 0 && a.canGet && !a.isGet);
+	}
+
+	[Fact]
+	public void ATornadoTakesTheStoneAndLeavesTheEggs() {
+		LoadLevel(0);
+		Host.Run(6);
+		GameObject tornado = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Effects/tornado"));
+		GameObject stone = Prop("common_5_2");
+		Host.Run(2);
+		Assert.True(tornado == null);
+		Assert.True(stone == null);
+		Assert.DoesNotContain(GlobalDataManager.curSceneProp, p => p.Name == "common_5");
+		Assert.NotNull(Prop("common_8_0"));
+		Assert.NotNull(Prop("common_10_1"));
+	}
+
+	[Fact]
+	public void FirstSeenPropsOpenTheHintWhichPagesAndResumesPlayAndIsNotShownAgain() {
+		LoadLevel(0, false);
+		Host.Run(6);
+		Assert.True(Find("Dialog/NewPropDialog").activeSelf);
+		Assert.True(Find("NewPropDialog/GotoInter/PropIcon3").activeSelf);
+		Host.Click("NewPropDialog/GotoInter");
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(GlobalDataManager.g_isPause && Find("UIPanel/ProhibitInterface").activeSelf);
+		Host.Frame();
+		Assert.Equal("炸蛋", Find("IntroduceProp(Clone)/Prop/Name").GetComponent<UILabel>().text);
+		Assert.True(Find("Prop/PropIcon3").activeSelf);
+		for (int i = 0; i < 4; i++) Host.Click("IntroduceProp(Clone)/Prop/Next");
+		Assert.Equal("粉彩蛋", Find("IntroduceProp(Clone)/Prop/Name").GetComponent<UILabel>().text);
+		Assert.Equal("150", Find("Prop/AtkValue").GetComponent<UILabel>().text);
+		Assert.Null(Find("Prop/Next"));
+		Host.Click("IntroduceProp(Clone)/Prop/Close");
+		Host.Frame();
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(GlobalDataManager.g_isPause);
+		Assert.Null(Find("IntroduceProp(Clone)"));
+		Assert.Null(Find("UIPanel/ProhibitInterface"));
+		Application.LoadLevel("BattleScene2");
+		Host.Run(6);
+		Assert.Null(Find("Dialog/NewPropDialog"));
+	}
+}
