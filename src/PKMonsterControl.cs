@@ -160,9 +160,9 @@ public class PKMonsterControl : MonoBehaviour {
             CurrentMonsterState = MonsterState.die;
             uiControl.startTimer = false;
         }
-        // The monster attacks only when the timer has fired and the hero is idle. The timer stops
+        // The monster attacks only when the timer has fired and the hero stands. The timer stops
         // until Finish or a finished suffer animation restarts it.
-        if (uiControl.canEnemyAttack && pkHeroControl.CurrentHeroState == PKHeroControl.HeroState.idle && !CurrentMonsterState.Equals(MonsterState.die))
+        if (uiControl.canEnemyAttack && pkHeroControl.CurrentHeroState == PKHeroControl.HeroState.Stand && !CurrentMonsterState.Equals(MonsterState.die))
         {
             uiControl.canEnemyAttack = false;
             uiControl.startTimer = false;

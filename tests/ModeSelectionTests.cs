@@ -92,13 +92,13 @@ public class ModeSelectionTests : GameTest {
 	[Fact]
 	public void FirstGiftButtonShowsOnlyUntilTheGiftIsBought() {
 		EnterHub(false);
-		Assert.True(Find("UIPanel/FirstGiftButton").activeSelf);
+		Assert.True(Find("UIPanel/TopRightAnchor/BigGirftButton").activeSelf);
 		GlobalDataManager.gameSetting.hadGetBigGift = true;
 		Host.Click("UIPanel/ReturnButton");
 		Host.Run(0.5f);
 		Host.Click("UIPanel/StartButton");
 		Host.Run(2);
-		Assert.Null(Find("UIPanel/FirstGiftButton"));
+		Assert.Null(Find("UIPanel/TopRightAnchor/BigGirftButton"));
 	}
 
 	[Fact]

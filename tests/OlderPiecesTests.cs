@@ -1,6 +1,5 @@
 // Jobs 32-34: the older battle pieces (A mode), the level layout export and the helper scripts.
 using System.IO;
-using System.Xml;
 using UnityEngine;
 using Xunit;
 
@@ -51,7 +50,9 @@ public class OlderPiecesTests : GameTest {
 		Egg(30);
 		Host.Run(3.2f);
 		Assert.Equal(7, Find("Battle/Hero").transform.position.x, 1);
+		Assert.True(Find("Battle/Hero/GongJiGuang").GetComponent<ParticleSystem>().isPlaying);
 		Assert.Empty(GlobalDataManager.battleProp);
+		Assert.Equal(30, GlobalDataManager.heroProp[0].worth);
 		Host.Run(0.5f);
 		Assert.Equal(1970, Ui.CurrentEnemyBlood);
 		Assert.Equal("-30", LastHitLabel());
@@ -73,5 +74,79 @@ public class OlderPiecesTests : GameTest {
 		Host.Run(3);
 		Assert.Equal(12, Find("Battle/Monster").transform.position.x, 1);
 		Assert.True(Ui.startTimer);
+	}
+
+	[Fact]
+	public void OldHeroAttacksOnAnEggWalksBackAndAHitLowersItsBlood() {
+		Program.BuildScene(OldHero);
+		Host.Run(0.5f);
+		Egg(30);
+		Host.Run(1.2f);
+		GameObject hero = Find("Battle/Hero");
+		Assert.True(hero.transform.position.x > -12);
+		Assert.Equal(30, GlobalDataManager.heroProp[0].worth);
+		hero.SendMessage("OnTriggerEnter", Find("Battle/Monster").GetComponent<Collider>());
+		Host.Frame();
+		Assert.True(Ui.finashAttack);
+		Host.Run(3);
+		Assert.Equal(-14, hero.transform.position.x, 0);
+		Assert.Equal(90, Mathf.RoundToInt(hero.transform.eulerAngles.y));
+		hero.SendMessage("OnTriggerEnter", Find("Battle/Monster").GetComponent<Collider>());
+		Host.Run(0.5f);
+		int lost = 1000 - Ui.CurrentHeroBlood;
+		Assert.InRange(lost, 50, 99);
+		Assert.Equal("-" + lost, LastHitLabel());
+	}
+
+	[Fact]
+	public void ReadObjectWritesOnePropPerChildThatTheLevelReaderLoads() {
+		Program.BuildScene(@"""Main Camera"" tag=MainCamera Camera
+Level XMLTool
+  common_8 pos=1,2,0
+  buffer_7 pos=-3,0.5,0 PropMotionManager(MotionWay=nullmotion; Xspan=2)
+");
+		Host.Frame();
+		Host.Frame();
+		string file = Path.Combine(Application.streamingAssetsPath, "configTest.xml");
+		Assert.False(File.Exists(file));
+		Host.PressGUI("Read Object");
+		Host.Frame();
+		try {
+			XMLTool.getInstance().ReadALLCensorshipXML(File.ReadAllText(file));
+		} finally {
+			File.Delete(file);
+		}
+		Censorship level = GlobalDataManager.censorshipList[GlobalDataManager.censorshipList.Count - 1];
+		Assert.Equal(0, level.Id);
+		Assert.Equal(2, level.List.Count);
+		Assert.Equal(PropType.egg, level.List[0].propType);
+		Assert.Equal(new Vector3(1, 2, 0), level.List[0].position);
+		Assert.Equal(PropType.bomb, level.List[1].propType);
+		Assert.Equal(2, level.List[1].propMotionClass.Xspan);
+		Assert.Equal(PropMotionManager.motionWay.nullmotion, level.List[1].propMotionClass.MotionWay);
+	}
+
+	[Fact]
+	public void CoinsOrEnergyChangedWithoutASaveGoBackToTheSavedValues() {
+		Boot();
+		Host.Click("SkipButton");
+		Host.Run(0.5f);
+		User user = GlobalDataManager.CurrentUser;
+		int coins = SavedUser.CurrentUserCoin;
+		double energy = SavedUser.EnergyCount;
+		user.CurrentUserCoin += 500;
+		user.EnergyCount = energy + 10;
+		Host.Frame();
+		Assert.Equal(coins, user.CurrentUserCoin);
+		Assert.Equal(energy, user.EnergyCount);
+		// Energy of 5 or less in memory is left alone.
+		user.EnergyCount = 5;
+		Host.Frame();
+		Assert.Equal(5, user.EnergyCount);
+		// A change saved through SaveUserInfo stays.
+		user.CurrentUserCoin += 500;
+		GlobalFunctionManager.SaveUserInfo(user);
+		Host.Frame();
+		Assert.Equal(coins + 500, GlobalDataManager.CurrentUser.CurrentUserCoin);
 	}
 }

@@ -24,7 +24,7 @@ namespace UnityEngine {
 	public enum QueueMode { CompleteOthers, PlayNow }
 
 	public class Animation : Behaviour, IEnumerable {
-		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		[System.NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		readonly List<string> queue = new List<string>();
 		public WrapMode wrapMode;
 		public bool playAutomatically = true;

@@ -121,6 +121,18 @@ public class iTween : MonoBehaviour {
 		return tween;
 	}
 
+	bool SameArgs(iTween other) {
+		if (other.args.Count != args.Count) {
+			return false;
+		}
+		foreach (DictionaryEntry entry in args) {
+			if (!other.args.Contains(entry.Key) || !Equals(other.args[entry.Key], entry.Value)) {
+				return false;
+			}
+		}
+		return true;
+	}
+
 	float Number(string name, float fallback) {
 		return args.Contains(name) ? System.Convert.ToSingle(args[name]) : fallback;
 	}
@@ -142,6 +154,19 @@ public class iTween : MonoBehaviour {
 
 	void Begin() {
 		started = true;
+		// iTween's conflict rule: a starting tween ends a running one of the same kind and direction,
+		// unless their arguments match, when it ends itself.
+		foreach (iTween other in GetComponents<iTween>()) {
+			if (other == this || !other.enabled || !other.started || other.kind != kind || other.fixedEnds != fixedEnds) {
+				continue;
+			}
+			if (SameArgs(other)) {
+				Halt();
+				return;
+			}
+			other.Halt();
+			break;
+		}
 		duration = Number("time", 1f);
 		if (kind == Kind.Color) {
 			toColor = (Color)args["color"];
@@ -270,6 +295,9 @@ public class iTween : MonoBehaviour {
 		}
 		if (!started) {
 			Begin();
+			if (!enabled) {
+				return;
+			}
 		}
 		percent += duration > 0f ? dt / duration : 1f;
 		if (percent >= 1f) {
