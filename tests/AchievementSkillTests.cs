@@ -9,13 +9,7 @@ public class AchievementSkillTests : GameTest {
 
 	// From the start screen to the hub, then the menu button.
 	static void Open(string button) {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
-		GlobalDataManager.gameSetting.isTutorial = false;
-		Host.Click("UIPanel/StartButton");
-		Host.Run(2);
-		Assert.Equal("ModeSelection", Application.loadedLevelName);
+		ToHub(false);
 		Host.Click("UIPanel/" + button);
 		Host.Run(1);
 	}

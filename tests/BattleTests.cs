@@ -7,9 +7,7 @@ using Xunit;
 public class BattleTests : GameTest {
 	// The map's part: a started player, a normal level chosen, BattleScene2 loaded.
 	static void LoadLevel(int id, bool propsSeen = true) {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = false;
 		GlobalDataManager.gCurCensorshipId = GlobalDataManager.gNormalCurCensorshipId = id;
 		if (propsSeen) GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2" }));

@@ -8,9 +8,7 @@ using Xunit;
 public class FightTests : GameTest {
 	// The program's start, the map, level 1's window and Go, then the countdown.
 	static void Fight(Action setup = null) {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = false;
 		GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2" }));
 		if (setup != null) setup();
@@ -22,13 +20,6 @@ public class FightTests : GameTest {
 		Host.Run(4.5f);
 		Assert.Equal("BattleScene2", Application.loadedLevelName);
 		Host.Run(6);
-	}
-	static void Tap(Vector3 screen) {
-		Host.SetMouse(screen);
-		Host.SetMouseButton(0, true);
-		Host.Frame();
-		Host.SetMouseButton(0, false);
-		Host.Frame();
 	}
 	static void RunUntil(Func<bool> done, float seconds) {
 		for (int i = 0; i < seconds * 60 && !done(); i++) Host.Frame();

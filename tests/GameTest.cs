@@ -37,6 +37,29 @@ public abstract class GameTest {
 	// The program's start as the Host example does it.
 	protected static void Boot() { Program.Boot(); Host.Run(0.5f); }
 
+	// From the first start past the story to the start screen.
+	protected static void ToStartScreen() {
+		Boot();
+		Host.Click("SkipButton");
+		Host.Run(0.5f);
+	}
+	// From the start screen to the hub, with or without the tutorial.
+	protected static void ToHub(bool tutorial) {
+		ToStartScreen();
+		GlobalDataManager.gameSetting.isTutorial = tutorial;
+		Host.Click("UIPanel/StartButton");
+		Host.Run(2);
+		Xunit.Assert.Equal("ModeSelection", Application.loadedLevelName);
+	}
+	// A tap at a screen point: press, release, and the frame that reads the release.
+	protected static void Tap(Vector3 screen) {
+		Host.SetMouse(screen);
+		Host.SetMouseButton(0, true);
+		Host.Frame();
+		Host.SetMouseButton(0, false);
+		Host.Frame();
+	}
+
 	protected static GameObject Find(string path) { return GameObject.Find(path); }
 	protected static User SavedUser { get { return GlobalFunctionManager.GetCurrentUserInfo(PlayerPrefs.GetString("CurrentUser")); } }
 	protected static GameSettting SavedSetting { get { return GlobalFunctionManager.StringToGamesetting(PlayerPrefs.GetString(GameSettting.Name)); } }

@@ -9,9 +9,7 @@ public class MapTests : GameTest {
 
 	// The program's start, the story left, then the map as the hub's LeftDoor loads it.
 	static void OpenMap(bool tutorial, string passData = null, double energy = 5) {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = tutorial;
 		GlobalDataManager.CurrentUser.EnergyCount = energy;
 		GlobalDataManager.CurrentUser.QuitTime = System.DateTime.Now;
@@ -20,13 +18,6 @@ public class MapTests : GameTest {
 		Host.Run(0.5f);
 	}
 
-	static void Tap(Vector3 screen) {
-		Host.SetMouse(screen);
-		Host.SetMouseButton(0, true);
-		Host.Frame();
-		Host.SetMouseButton(0, false);
-		Host.Frame();
-	}
 	static void TapNode(int id) { Tap(Camera.main.WorldToScreenPoint(Find("MapPath/Node" + id).transform.position)); }
 	static bool Active(string path) { GameObject go = Find(path); return go != null && go.activeInHierarchy; }
 	static GameObject Hero { get { return Find("player_Map_01(Clone)"); } }

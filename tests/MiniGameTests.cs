@@ -9,9 +9,7 @@ public class MiniGameTests : GameTest {
 
 	// The map's part: a started player, level 0, BattleScene2 loaded and its countdown over.
 	static void LoadBattle() {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = false;
 		GlobalDataManager.gCurCensorshipId = GlobalDataManager.gNormalCurCensorshipId = 0;
 		GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2" }));

@@ -3,17 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class ModeSelectionTests : GameTest {
-	// From the start screen to the hub, as after the battle tutorial unless tutorial is kept.
-	static void EnterHub(bool tutorial) {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
-		GlobalDataManager.gameSetting.isTutorial = tutorial;
-		Host.Click("UIPanel/StartButton");
-		Host.Run(2);
-		Assert.Equal("ModeSelection", Application.loadedLevelName);
-	}
-
 	// A tap on the object: press, release, the frame that reads the release.
 	static void Tap(string path) {
 		Vector3 p = Camera.main.WorldToScreenPoint(Find(path).transform.position);
@@ -26,7 +15,7 @@ public class ModeSelectionTests : GameTest {
 
 	[Fact]
 	public void LeftDoorTapWalksTheHeroThereAndLoadsTheMap() {
-		EnterHub(false);
+		ToHub(false);
 		Assert.Null(Find("UI_MS_Newbie(Clone)"));
 		Tap("Button/LeftDoor");
 		Host.Run(0.5f);
@@ -39,7 +28,7 @@ public class ModeSelectionTests : GameTest {
 
 	[Fact]
 	public void RightDoorShowsTheSizedTipWhichGoesAway() {
-		EnterHub(false);
+		ToHub(false);
 		Tap("Button/RightDoor");
 		Host.Run(1.2f);
 		Assert.Equal(7f, Find("player_mode_01").transform.position.x, 3);
@@ -58,7 +47,7 @@ public class ModeSelectionTests : GameTest {
 
 	[Fact]
 	public void TipShowsOnlyAfterItsDelay() {
-		EnterHub(false);
+		ToHub(false);
 		GlobalFunctionManager.ShowTips("金币不足 请购买", 1f, UICamera.mainCamera.transform.FindChild("UIPanel"));
 		Host.Run(0.9f);
 		Assert.False(Find("TipPanel(Clone)").transform.FindChild("TipPanel").gameObject.activeSelf);
@@ -72,7 +61,7 @@ public class ModeSelectionTests : GameTest {
 
 	[Fact]
 	public void CoinLabelFollowsTheCoins() {
-		EnterHub(false);
+		ToHub(false);
 		UILabel coins = Find("UIPanel/TotalCoin/Label").GetComponent<UILabel>();
 		Assert.Equal(GlobalDataManager.CurrentUser.CurrentUserCoin.ToString(), coins.text);
 		GlobalDataManager.CurrentUser.CurrentUserCoin = 2345;
@@ -83,7 +72,7 @@ public class ModeSelectionTests : GameTest {
 
 	[Fact]
 	public void ReturnLoadsThePreviousScene() {
-		EnterHub(false);
+		ToHub(false);
 		Host.Click("UIPanel/ReturnButton");
 		Host.Run(0.5f);
 		Assert.Equal("StartScene", Application.loadedLevelName);
@@ -91,7 +80,7 @@ public class ModeSelectionTests : GameTest {
 
 	[Fact]
 	public void FirstGiftButtonShowsOnlyUntilTheGiftIsBought() {
-		EnterHub(false);
+		ToHub(false);
 		Assert.True(Find("UIPanel/TopRightAnchor/BigGirftButton").activeSelf);
 		GlobalDataManager.gameSetting.hadGetBigGift = true;
 		Host.Click("UIPanel/ReturnButton");
@@ -103,7 +92,7 @@ public class ModeSelectionTests : GameTest {
 
 	[Fact]
 	public void TutorialHidesTheOtherDoorsAndTheLeftDoorTapMovesToStep2() {
-		EnterHub(true);
+		ToHub(true);
 		Assert.NotNull(Find("UIPanel/UI_MS_Newbie(Clone)"));
 		Assert.Null(Find("Button/RightDoor"));
 		Assert.Null(Find("Button/CupEgg"));
@@ -116,9 +105,7 @@ public class ModeSelectionTests : GameTest {
 
 	[Fact]
 	public void GuideAfterTheBattleTutorialDetourSendsTheNextBattleToStep15() {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		// UICensorshipNewbieControl's step 14 sets this and loads ModeSelection.
 		UIMSNewbieControl.step = 1;
 		Application.LoadLevel("ModeSelection");

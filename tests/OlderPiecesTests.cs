@@ -128,9 +128,7 @@ Level XMLTool
 
 	[Fact]
 	public void CoinsOrEnergyChangedWithoutASaveGoBackToTheSavedValues() {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		User user = GlobalDataManager.CurrentUser;
 		int coins = SavedUser.CurrentUserCoin;
 		double energy = SavedUser.EnergyCount;

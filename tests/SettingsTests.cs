@@ -5,9 +5,7 @@ using Xunit;
 
 public class SettingsTests : GameTest {
 	static void StartScreen() {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 	}
 
 	static void OpenSettings() {

@@ -8,9 +8,7 @@ public class ShopEnergyTests : GameTest {
 
 	// From the start screen to the hub, the user given these coins and energy (saved, as a play leaves them).
 	static void EnterHub(int coins = 1500, double energy = 5, double offlineSeconds = 0) {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = false;
 		User user = GlobalDataManager.CurrentUser;
 		user.CurrentUserCoin = coins;

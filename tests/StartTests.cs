@@ -24,9 +24,7 @@ public class StartTests : GameTest {
 
 	[Fact]
 	public void StartLoadsModeSelectionOnlyAfterTheDelay() {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		Host.Click("UIPanel/StartButton");
 		Host.Run(1.3f);
 		Assert.Equal("StartScene", Application.loadedLevelName);
@@ -37,9 +35,7 @@ public class StartTests : GameTest {
 
 	[Fact]
 	public void SignInRewardFallsInTheDayRangeAndIsSaved() {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		User before = SavedUser;
 		Assert.Equal("1", Find("BulletinBoard/DayNum").GetComponent<UILabel>().text);
 		Host.Click("BulletinBoard/GetAward");
@@ -56,9 +52,7 @@ public class StartTests : GameTest {
 
 	[Fact]
 	public void SecondLaunchOnTheSameDayOpensNoSignIn() {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		Host.Click("BulletinBoard/GetAward");
 		Host.Run(6);
 		Relaunch();

@@ -9,9 +9,7 @@ public class TutorialTests : GameTest {
 
 	// A new player (isTutorial set by the first start) leaves the story; the level window's Go loads the battle.
 	static void LoadTutorialBattle() {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		Assert.True(GlobalDataManager.gameSetting.isTutorial);
 		Application.LoadLevel("BattleScene2");
 		Host.Run(0.2f);
@@ -40,9 +38,7 @@ public class TutorialTests : GameTest {
 	static void RunUntilStep(int step) { for (int i = 0; i < 600 && Guide.Step != step; i++) Host.Frame(); Assert.Equal(step, Guide.Step); }
 	// The detour's ModeSelection visit, then the next tutorial battle.
 	static void ReturnForTheLastSteps() {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
+		ToStartScreen();
 		UIMSNewbieControl.step = 1;
 		Application.LoadLevel("ModeSelection");
 		Host.Run(0.2f);

@@ -8,13 +8,7 @@ public class UpgradePetTests : GameTest {
 
 	// From the start screen to the hub with the given coins, saved, then the menu button.
 	static void Open(string button, int coins) {
-		Boot();
-		Host.Click("SkipButton");
-		Host.Run(0.5f);
-		GlobalDataManager.gameSetting.isTutorial = false;
-		Host.Click("UIPanel/StartButton");
-		Host.Run(2);
-		Assert.Equal("ModeSelection", Application.loadedLevelName);
+		ToHub(false);
 		GlobalDataManager.CurrentUser.CurrentUserCoin = coins;
 		GlobalFunctionManager.SaveUserInfo(GlobalDataManager.CurrentUser);
 		Host.Click("UIPanel/" + button);
