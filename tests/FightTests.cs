@@ -72,6 +72,7 @@ public class FightTests : GameTest {
 	[Fact]
 	public void TheMonsterAttacksOnItsTimerAndLowersTheHerosBlood() {
 		Fight();
+		Monster.curMonster.CritRate = -1;
 		int attack = Monster.curMonster.Attack;
 		RunUntil(() => Monster.CurrentMonsterState == PKMonsterControl.MonsterState.Attack, 15);
 		Assert.False(UI.canEnemyAttack || UI.startTimer);

@@ -7,13 +7,15 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 
-public abstract class GameTest {
+public abstract class GameTest : IDisposable {
 	static readonly Dictionary<FieldInfo, object> launch = Snapshot();
 
 	protected GameTest() {
 		Host.PersistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;
 		Relaunch();
 	}
+
+	public void Dispose() { Directory.Delete(Host.PersistentDataPath, true); }
 
 	static Dictionary<FieldInfo, object> Snapshot() {
 		Dictionary<FieldInfo, object> values = new Dictionary<FieldInfo, object>();
@@ -31,6 +33,7 @@ public abstract class GameTest {
 	// The program ends and starts again: the save stays, the rest goes back to launch values.
 	protected static void Relaunch() {
 		Host.Reset();
+		UnityEngine.Random.seed = 7;
 		foreach (KeyValuePair<FieldInfo, object> kv in launch) kv.Key.SetValue(null, Copy(kv.Value));
 	}
 
