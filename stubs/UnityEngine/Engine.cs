@@ -211,7 +211,7 @@ namespace UnityEngine {
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n.Attach(g);
 				g.components.Add(n);
-				((Behaviour)(n as Behaviour ?? new Behaviour())).enabledFlag = c is Behaviour ? ((Behaviour)c).enabledFlag : true;
+				if (n is Behaviour) ((Behaviour)n).enabledFlag = ((Behaviour)c).enabledFlag;
 				map[c] = n;
 			}
 			foreach (Transform ch in t.children) if (!ch.destroyed) CloneTree(ch, g.transform, map);
