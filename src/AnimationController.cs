@@ -724,12 +724,12 @@ public class AnimationController : MonoBehaviour
         else
         {
             // Any other yaw below or above 90 (apart from the 270 case) asks for a rotation again,
-            // so this runs until the int yaw is exactly 90.
-            if ((int)gameObject.transform.rotation.eulerAngles.y < 90)
+            // so this runs until the yaw rounds to 90.
+            if (Mathf.RoundToInt(gameObject.transform.rotation.eulerAngles.y) < 90)
             {
                 actionState = AnimatorState.stand;
                 movementState = MovementState.rotate;
-            } else if ((int)gameObject.transform.rotation.eulerAngles.y > 90)
+            } else if (Mathf.RoundToInt(gameObject.transform.rotation.eulerAngles.y) > 90)
             {
                 actionState = AnimatorState.stand;
                 movementState = MovementState.rotate;

@@ -198,6 +198,10 @@ public class FightTests : GameTest {
 		Host.Click("BattleInterface/PauseButton");
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Shown("PauseInterface/PauseInterface"));
+		// The monster's attack bar holds still while paused, then fills at 1/8 a second (attackFrequency 8).
+		float bar = UI.enemyPower.fillAmount;
+		Host.Run(2);
+		Assert.Equal(bar, UI.enemyPower.fillAmount);
 		AudioSource music = Camera.main.GetComponents<AudioSource>().Single(s => s.loop);
 		Assert.True(music.isPlaying);
 		Host.Click("PauseInterface/MusicToggle");
@@ -207,6 +211,7 @@ public class FightTests : GameTest {
 		Assert.Equal(0, Find("BattleInterface/PauseButton").GetComponent<UIPlaySound>().volume);
 		Host.Click("PauseInterface/ContinueButton");
 		Host.Run(1);
+		Assert.Equal(bar + 1f / 8, UI.enemyPower.fillAmount, 2);
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Shown("PauseInterface/PauseInterface"));
 		Assert.Equal(AllUIManager.GameState.Gaming, State);

@@ -64,7 +64,8 @@ public class OlderPiecesTests : GameTest {
 	[Fact]
 	public void AModeMonsterHitLowersTheHeroBloodAndTheMonsterWalksHome() {
 		Program.BuildScene(ABattle);
-		Host.Run(3);
+		// The attack bar fills in 2 s of physics steps, then the monster walks for 1 s.
+		Host.Run(3.1f);
 		Assert.Equal(3, Find("Battle/Monster").transform.position.x, 1);
 		Touch("Battle/Monster/Body", "Battle/Hero/Body");
 		Host.Run(0.5f);
@@ -86,7 +87,7 @@ public class OlderPiecesTests : GameTest {
 		Assert.True(hero.transform.position.x > -12);
 		Assert.Equal(30, GlobalDataManager.heroProp[0].worth);
 		hero.SendMessage("OnTriggerEnter", Find("Battle/Monster").GetComponent<Collider>());
-		Host.Frame();
+		Host.Run(Time.fixedDeltaTime * 2);
 		Assert.True(Ui.finashAttack);
 		Host.Run(3);
 		Assert.Equal(-14, hero.transform.position.x, 0);

@@ -11,6 +11,7 @@ namespace UnityEngine {
 		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		internal class Invocation { public MonoBehaviour target; public string method; public float at, repeat; }
 		internal static List<Invocation> invokes = new List<Invocation>();
+		internal static float fixedTime;
 
 		internal static List<GameObject> AllObjects() {
 			List<GameObject> l = new List<GameObject>();
@@ -141,7 +142,11 @@ namespace UnityEngine {
 		}
 		internal static void Frame() {
 			ForEachLive(mb => { if (!mb.started) { mb.started = true; Call(mb, "Start", null, true); } });
-			ForEachLive(mb => { if (mb.started) Call(mb, "FixedUpdate", null, false); });
+			// FixedUpdate in steps of fixedDeltaTime of scaled time (none while time is frozen), deltaTime being the step.
+			for (float dt = Time.deltaTime; fixedTime + Time.fixedDeltaTime <= Time.time; fixedTime += Time.fixedDeltaTime, Time.deltaTime = dt) {
+				Time.deltaTime = Time.fixedDeltaTime;
+				ForEachLive(mb => { if (mb.started) Call(mb, "FixedUpdate", null, false); });
+			}
 			ForEachLive(mb => { if (mb.started) Call(mb, "Update", null, false); });
 			RunInvokes();
 			RunCoroutines();

@@ -52,7 +52,7 @@ namespace UnityEngine {
 			foreach (GameObject go in Engine.roots.ToArray()) Engine.DestroyNow(go);
 			Engine.destroyQueue.Clear(); Engine.invokes.Clear();
 			Log.Clear(); QuitRequested = false; pendingLevel = null;
-			Time.timeScale = 1; Time.time = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0;
+			Time.timeScale = 1; Time.time = 0; Engine.fixedTime = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0;
 			Application.loadedLevelName = "";
 			Input.Clear();
 			PlayerPrefs.Reload();
