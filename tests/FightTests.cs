@@ -35,9 +35,11 @@ public class FightTests : GameTest {
 		prop.SendMessage("OnCollisionEnter", new Collision());
 		RunUntil(() => prop == null, 10);
 	}
-	// The host delivers a trigger to a weapon collider that is switched on, as physics would.
+	// The host delivers a trigger to a weapon collider that is switched on and overlaps the other fighter, as physics would.
 	static void Hit(Transform weapon, Transform target) {
+		Bounds a = weapon.GetComponent<CapsuleCollider>().bounds, b = target.GetComponent<Collider>().bounds;
 		Assert.True(weapon.GetComponent<CapsuleCollider>().enabled);
+		for (int i = 0; i < 3; i++) Assert.True(a.min[i] <= b.max[i] && b.min[i] <= a.max[i]);
 		weapon.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
 	}
 	static UIController UI { get { return Find("UIPanel").GetComponent<UIController>(); } }
@@ -60,13 +62,13 @@ public class FightTests : GameTest {
 		RunUntil(() => Hero.CurrentHeroState == PKHeroControl.HeroState.Attack, 5);
 		Assert.Equal(0, UI.heroPower.fillAmount);
 		Assert.Equal(PKHeroControl.HeroAnimationState.attack01, Hero.atkAnimationState);
-		Hit(Hero.transform.Find("Bip01/Bip01 R Hand"), Monster.transform.Find("Bip01"));
+		Hit(Hero.transform.Find("Bip01/Bip01 R Hand"), Monster.transform);
 		Host.Run(1);
 		Assert.Equal(300 - 112, UI.CurrentEnemyBlood);
 		Assert.Equal("188", Text("TopRightAnchor/MonsterBloodLabel"));
 		Assert.Equal("-100 暴击12", Text("ComboEffect/FallBloodLabel(Clone)"));
 		RunUntil(() => Hero.CurrentHeroState == PKHeroControl.HeroState.Stand, 5);
-		Assert.Equal(-6, Hero.transform.position.x, 3);
+		Assert.Equal(-12.5f, Hero.transform.position.x, 3);
 	}
 
 	[Fact]
@@ -76,14 +78,14 @@ public class FightTests : GameTest {
 		int attack = Monster.curMonster.Attack;
 		RunUntil(() => Monster.CurrentMonsterState == PKMonsterControl.MonsterState.Attack, 15);
 		Assert.False(UI.canEnemyAttack || UI.startTimer);
-		Hit(Monster.transform.Find("Bip01"), Hero.transform.Find("Bip01/Bone03"));
+		Hit(Monster.transform.Find("Bip01"), Hero.transform);
 		Host.Run(0.5f);
 		Assert.Equal(PKHeroControl.HeroState.Suffer, Hero.CurrentHeroState);
 		Assert.Equal(250 - attack, UI.CurrentHeroBlood);
 		Assert.Equal((250 - attack).ToString(), Text("BottomLeftAnchor/HeroBloodLabel"));
 		Assert.False(Monster.transform.Find("Bip01").GetComponent<CapsuleCollider>().enabled);
 		RunUntil(() => Monster.CurrentMonsterState == PKMonsterControl.MonsterState.Stand && UI.startTimer, 5);
-		Assert.Equal(6, Monster.transform.position.x, 3);
+		Assert.Equal(13.8f, Monster.transform.position.x, 3);
 	}
 
 	[Fact]
