@@ -204,6 +204,8 @@ public class FightTests : GameTest {
 		float bar = UI.enemyPower.fillAmount;
 		Host.Run(2);
 		Assert.Equal(bar, UI.enemyPower.fillAmount);
+		// A tap on the sea while paused lands on the pause panel: no shot follows Continue.
+		Tap(new Vector3(200, 600, 0));
 		AudioSource music = Camera.main.GetComponents<AudioSource>().Single(s => s.loop);
 		Assert.True(music.isPlaying);
 		Host.Click("PauseInterface/MusicToggle");
@@ -217,6 +219,8 @@ public class FightTests : GameTest {
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Shown("PauseInterface/PauseInterface"));
 		Assert.Equal(AllUIManager.GameState.Gaming, State);
+		Host.Run(0.5f);
+		Assert.Equal(PlayerController.playerState.stand, GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>().currentState);
 		Host.Click("BattleInterface/PauseButton");
 		Host.Click("PauseInterface/RestartButton");
 		Host.Frame();

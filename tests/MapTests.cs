@@ -50,6 +50,22 @@ public class MapTests : GameTest {
 	}
 
 	[Fact]
+	public void AfterTheWalkATapAtTheScreensCentreOpensTheLevelsWindowAgain() {
+		string passData = "[";
+		for (int id = 1; id <= 15; id++) passData += "{\"Id\":" + id + ",\"StarLevel\":3},";
+		OpenMap(false, passData + "{\"Id\":16,\"StarLevel\":0}]");
+		TapNode(16);
+		Host.Run(5);
+		Host.Click(Window + "CloseButton");
+		Host.Run(2);
+		Assert.False(Active(Window + "Title"));
+		Tap(new Vector3(640, 360, 0));
+		Host.Run(2);
+		Assert.Equal("16", Find(Window + "Title").GetComponent<UILabel>().text);
+		Assert.True(Active(Window + "Title"));
+	}
+
+	[Fact]
 	public void ATapOnALockedLevelDoesNothing() {
 		OpenMap(false);
 		Vector3 hero = Hero.transform.position;

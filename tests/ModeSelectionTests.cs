@@ -46,6 +46,17 @@ public class ModeSelectionTests : GameTest {
 	}
 
 	[Fact]
+	public void AnOpenScreenKeepsATapOffTheDoorBehindIt() {
+		ToHub(false);
+		Host.Click("UIPanel/AchievementButton");
+		Host.Run(1);
+		Tap("Button/RightDoor");
+		Host.Run(2);
+		Assert.Equal(0, Find("player_mode_01").transform.position.x);
+		Assert.Null(Find("TipPanel(Clone)"));
+	}
+
+	[Fact]
 	public void TipShowsOnlyAfterItsDelay() {
 		ToHub(false);
 		GlobalFunctionManager.ShowTips("金币不足 请购买", 1f, UICamera.mainCamera.transform.FindChild("UIPanel"));
