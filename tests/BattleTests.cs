@@ -10,7 +10,7 @@ public class BattleTests : GameTest {
 		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = false;
 		GlobalDataManager.gCurCensorshipId = GlobalDataManager.gNormalCurCensorshipId = id;
-		if (propsSeen) GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2" }));
+		if (propsSeen) GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2", "common_1", "buffer_6", "common_6" }));
 		Application.LoadLevel("BattleScene2");
 		Host.Frame();
 		Host.Frame();
@@ -91,7 +91,7 @@ public class BattleTests : GameTest {
 		Shoot();
 		Touch(egg);
 		Assert.Equal("EggContainer", egg.transform.parent.name);
-		Assert.DoesNotContain(GlobalDataManager.curSceneProp, p => p.Name == "common_8");
+		Assert.DoesNotContain(GlobalDataManager.curSceneProp, p => p.Name == "common_8" && p.Id == 0);
 		for (int i = 0; i < 600 && egg != null; i++) Host.Frame();
 		Assert.True(egg == null);
 		Assert.Contains(50f, GlobalDataManager.nestProp.Concat(GlobalDataManager.petProp).Select(p => p.worth));
@@ -138,13 +138,23 @@ public class BattleTests : GameTest {
 	}
 
 	[Fact]
-	public void AnEighthCatchInARowSavesTheComboAchievement() {
-		LoadLevel(0);
+	public void APoisonShellSlowsTheClawBreaksTheRunAndStays() {
+		LoadLevel(1);
 		Host.Run(6);
-		Player.comboAttackTimes = 7;
-		CatchAndLand("common_8_0");
-		List<AchievementData> saved = GlobalFunctionManager.StringToAchievementDataList(PlayerPrefs.GetString(AchievementData.g_KeyName));
-		Assert.Contains(saved, a => a.Type == 1 && a.Id == 0 && a.canGet && !a.isGet);
+		CatchByPlay("common_1_12");
+		Assert.Equal(1, Player.comboAttackTimes);
+		AimAndTap("buffer_6_16");
+		for (int i = 0; i < 300 && !Player.hadCatch; i++) FrameWithTouches();
+		Assert.Equal(0.3f, Player.slowSpeedPercent);
+		Assert.Equal(0, Player.comboAttackTimes);
+		Assert.NotNull(Player.m_tong.transform.FindChild("EggContainer/beikeDu(Clone)"));
+		// At 0.3 of the speed the claw comes back in about 2 s, where an egg's 0.75 takes 0.8 s.
+		Host.Run(1.5f);
+		Assert.Equal(PlayerController.playerState.catching, Player.currentState);
+		Host.Run(1);
+		Assert.NotEqual(PlayerController.playerState.catching, Player.currentState);
+		Assert.Null(Player.m_tong.transform.FindChild("EggContainer/beikeDu(Clone)"));
+		Assert.NotNull(Prop("buffer_6_16"));
 	}
 
 	[Fact]

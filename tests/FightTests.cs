@@ -6,15 +6,15 @@ using UnityEngine;
 using Xunit;
 
 public class FightTests : GameTest {
-	// The program's start, the map, level 1's window and Go, then the countdown.
-	static void Fight(Action setup = null) {
+	// The program's start, the map, the level's window and Go, then the countdown.
+	static void Fight(Action setup = null, int level = 1) {
 		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = false;
-		GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2" }));
+		GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2", "common_1", "buffer_6", "common_6" }));
 		if (setup != null) setup();
 		Application.LoadLevel("MapCersorship");
 		Host.Run(0.5f);
-		Tap(Camera.main.WorldToScreenPoint(Find("MapPath/Node1").transform.position));
+		Tap(Camera.main.WorldToScreenPoint(Find("MapPath/Node" + level).transform.position));
 		RunUntil(() => Shown("UIPanel/MapCensorshipInterface/Window/GoButton"), 5);
 		Host.Click("UIPanel/MapCensorshipInterface/Window/GoButton");
 		Host.Run(4.5f);
@@ -147,7 +147,7 @@ public class FightTests : GameTest {
 		Assert.Equal(PKHeroControl.HeroState.Stand, Hero.CurrentHeroState);
 		Assert.False(Shown("RebornInterface/RebornInterface"));
 		Assert.Equal(0, Find("DJKButton_1/Baffle").GetComponent<UISprite>().fillAmount);
-		Assert.Equal(new[] { "common_8_0", "common_10_1", "common_2_4" }, Find("PropContainer").transform.Cast<Transform>().Select(t => t.name));
+		Assert.Equal(new[] { "common_8_0", "common_10_1", "common_2_4", "common_8_5", "common_2_6" }, Find("PropContainer").transform.Cast<Transform>().Select(t => t.name));
 	}
 
 	[Fact]
@@ -170,26 +170,25 @@ public class FightTests : GameTest {
 	}
 
 	[Fact]
-	public void AFullComboBarLoadsTheBonusStageAndItsEmptyBarBringsBackTheSameStage() {
-		Fight();
-		Catch("common_8_0");
+	public void TenCatchesInARowSaveTheRowAndPearlAchievementsAndTheFullBarGoesToTheBonusStageAndBack() {
+		Fight(() => PlayerPrefs.SetString("CensorshipPassData", "[{\"Id\":1,\"StarLevel\":3},{\"Id\":2,\"StarLevel\":0}]"), 2);
 		UI.HurtBlood_Enemy = 50;
-		Host.Run(1);
-		ComboAttackBar bar = Find("UIPanel/ComboAttackBar").GetComponent<ComboAttackBar>();
-		bar.IsShow = true;
-		Host.Run(4.2f);
-		bar.newValue = 3000;
+		// Level 2's pearls first, each prop before the one behind it on the claw's line.
+		foreach (string prop in new[] { "common_1_12", "common_8_0", "common_1_1", "common_2_6", "common_1_7", "common_8_9", "common_1_10", "common_2_3", "common_8_4", "common_1_5" }) CatchByPlay(prop);
+		List<AchievementData> saved = GlobalFunctionManager.StringToAchievementDataList(PlayerPrefs.GetString(AchievementData.g_KeyName));
+		Assert.Contains(saved, a => a.Type == 1 && a.Id == 0 && a.canGet);
+		Assert.Contains(saved, a => a.Type == 1 && a.Id == 3 && a.canGet);
 		RunUntil(() => Application.loadedLevelName == "SuperScene", 5);
 		Host.Frame();
 		Assert.Equal("超级关卡", Text("TopRightAnchor/CensorshipLabel"));
 		Assert.Equal(new[] { "common_8_0", "common_10_1", "common_2_2", "common_5_3", "buffer_7_4" }, Find("PropContainer").transform.Cast<Transform>().Select(t => t.name));
-		Assert.Equal(250, UI.CurrentEnemyBlood);
+		Assert.Equal(3450, UI.CurrentEnemyBlood);
 		Assert.Equal(1, Find("UIPanel/ComboAttackBar/ComboAttackBar").GetComponent<UIProgressBar>().value, 2);
 		RunUntil(() => Application.loadedLevelName == "BattleScene2", 25);
 		Host.Run(1);
-		Assert.Equal("第1关", Text("TopRightAnchor/CensorshipLabel"));
-		Assert.Equal(new[] { "common_10_1", "common_5_2", "buffer_7_3", "common_2_4" }, Find("PropContainer").transform.Cast<Transform>().Select(t => t.name));
-		Assert.Equal(250, UI.CurrentEnemyBlood);
+		Assert.Equal("第2关", Text("TopRightAnchor/CensorshipLabel"));
+		Assert.Equal(new[] { "common_2_2", "common_8_8", "common_2_11", "common_2_13", "common_10_14", "common_8_15", "buffer_6_16", "common_6_17", "buffer_7_18" }, Find("PropContainer").transform.Cast<Transform>().Select(t => t.name));
+		Assert.Equal(3450, UI.CurrentEnemyBlood);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(1, GlobalDataManager.enterSuperSceneTimes);
 	}

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -61,6 +62,43 @@ public abstract class GameTest : IDisposable {
 		Host.Frame();
 		Host.SetMouseButton(0, false);
 		Host.Frame();
+	}
+
+	// The player's throw: waits until the swinging claw points at the prop before any other, then taps.
+	protected static void AimAndTap(string prop) {
+		Transform target = Find("PropContainer/" + prop).transform, locator = Find("locator_mod/Bone01").transform;
+		PlayerController player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
+		for (int i = 0; i < 1800; i++, Host.Frame()) {
+			if (player.currentState != PlayerController.playerState.stand && player.currentState != PlayerController.playerState.idle || GlobalDataManager.g_isPause || player.m_arm.activeSelf) continue;
+			Vector3 line = -(locator.rotation * Vector3.right), from = locator.position;
+			Transform first = null; float nearest = float.MaxValue, off = 0;
+			foreach (Transform t in Find("PropContainer").transform) {
+				SphereCollider c = t.GetComponent<SphereCollider>();
+				float along = Vector3.Dot(t.position - from, line), aside = Vector3.Cross(t.position - from, line).z;
+				if (c != null && along > 0 && along < nearest && Mathf.Abs(aside) < c.bounds.extents.x + 0.5f) { first = t; nearest = along; off = Mathf.Abs(aside); }
+			}
+			if (first == target && off < 0.3f) { Tap(new Vector3(200, 600, 0)); return; }
+		}
+		Xunit.Assert.Fail("the claw never pointed at " + prop);
+	}
+	// A frame in which the host delivers the claw's touch to each prop the tong comes to meet.
+	static readonly HashSet<Transform> touching = new HashSet<Transform>();
+	protected static void FrameWithTouches() {
+		Host.Frame();
+		PlayerController player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
+		foreach (Transform t in new List<Transform>(Find("PropContainer").transform.Cast<Transform>())) {
+			SphereCollider c = t.GetComponent<SphereCollider>();
+			bool meets = c != null && player.m_arm.activeInHierarchy && Vector3.Distance(t.position, player.m_tong.transform.position) < c.bounds.extents.x + 0.5f;
+			if (!meets) touching.Remove(t);
+			else if (touching.Add(t)) t.SendMessage("OnCollisionEnter", new Collision());
+		}
+	}
+	// An aimed throw whose catch lands in the nest.
+	protected static void CatchByPlay(string prop) {
+		GameObject caught = Find("PropContainer/" + prop);
+		AimAndTap(prop);
+		for (int i = 0; i < 1200 && caught != null; i++) FrameWithTouches();
+		Xunit.Assert.True(caught == null, prop + " never landed");
 	}
 
 	protected static GameObject Find(string path) { return GameObject.Find(path); }

@@ -87,11 +87,7 @@ public class MiniGameTests : GameTest {
 	[Fact]
 	public void TheFourthComboGivesAFishWhichCaughtOpensTheMiniGameItsNameChooses() {
 		LoadBattle();
-		Player.comboAttackTimes = 3;
-		GameObject egg = Find("PropContainer/common_8_0");
-		Shoot();
-		egg.SendMessage("OnCollisionEnter", new Collision());
-		for (int i = 0; i < 600 && egg != null; i++) Host.Frame();
+		foreach (string prop in new[] { "common_8_0", "common_2_4", "common_8_5", "common_2_6" }) CatchByPlay(prop);
 		GameObject fish = UI("Dialog/Fish").GetComponent<FishCoolingTime>().fishObject;
 		Assert.True(UI("Dialog/Fish").gameObject.activeSelf);
 		string name = fish.name;
