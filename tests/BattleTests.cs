@@ -10,7 +10,7 @@ public class BattleTests : GameTest {
 		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = false;
 		GlobalDataManager.gCurCensorshipId = GlobalDataManager.gNormalCurCensorshipId = id;
-		if (propsSeen) GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2", "common_1", "buffer_6", "common_6" }));
+		if (propsSeen) GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2", "common_1", "buffer_6", "common_6", "common_9" }));
 		Application.LoadLevel("BattleScene2");
 		Host.Frame();
 		Host.Frame();
@@ -141,9 +141,9 @@ public class BattleTests : GameTest {
 	public void APoisonShellSlowsTheClawBreaksTheRunAndStays() {
 		LoadLevel(1);
 		Host.Run(6);
-		CatchByPlay("common_1_12");
+		CatchByPlay("common_1_11");
 		Assert.Equal(1, Player.comboAttackTimes);
-		AimAndTap("buffer_6_16");
+		AimAndTap("buffer_6_15");
 		for (int i = 0; i < 300 && !Player.hadCatch; i++) FrameWithTouches();
 		Assert.Equal(0.3f, Player.slowSpeedPercent);
 		Assert.Equal(0, Player.comboAttackTimes);
@@ -154,7 +154,7 @@ public class BattleTests : GameTest {
 		Host.Run(1);
 		Assert.NotEqual(PlayerController.playerState.catching, Player.currentState);
 		Assert.Null(Player.m_tong.transform.FindChild("EggContainer/beikeDu(Clone)"));
-		Assert.NotNull(Prop("buffer_6_16"));
+		Assert.NotNull(Prop("buffer_6_15"));
 	}
 
 	[Fact]

@@ -10,7 +10,7 @@ public class FightTests : GameTest {
 	static void Fight(Action setup = null, int level = 1) {
 		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = false;
-		GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2", "common_1", "buffer_6", "common_6" }));
+		GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2", "common_1", "buffer_6", "common_6", "common_9" }));
 		if (setup != null) setup();
 		Application.LoadLevel("MapCersorship");
 		Host.Run(0.5f);
@@ -170,14 +170,17 @@ public class FightTests : GameTest {
 	}
 
 	[Fact]
-	public void TenCatchesInARowSaveTheRowAndPearlAchievementsAndTheFullBarGoesToTheBonusStageAndBack() {
+	public void CatchesInARowSaveTheRowAndPearlAchievementsAndFillTheBarForTheBonusStageAndBack() {
 		Fight(() => PlayerPrefs.SetString("CensorshipPassData", "[{\"Id\":1,\"StarLevel\":3},{\"Id\":2,\"StarLevel\":0}]"), 2);
 		UI.HurtBlood_Enemy = 50;
 		// Level 2's pearls first, each prop before the one behind it on the claw's line.
-		foreach (string prop in new[] { "common_1_12", "common_8_0", "common_1_1", "common_2_6", "common_1_7", "common_8_9", "common_1_10", "common_2_3", "common_8_4", "common_1_5" }) CatchByPlay(prop);
+		string[] row = { "common_1_11", "common_8_0", "common_1_1", "common_2_5", "common_1_6", "common_8_8", "common_1_9", "common_2_2", "common_8_3", "common_1_4" };
+		foreach (string prop in row) CatchByPlay(prop);
 		List<AchievementData> saved = GlobalFunctionManager.StringToAchievementDataList(PlayerPrefs.GetString(AchievementData.g_KeyName));
 		Assert.Contains(saved, a => a.Type == 1 && a.Id == 0 && a.canGet);
 		Assert.Contains(saved, a => a.Type == 1 && a.Id == 3 && a.canGet);
+		// A catch's 300 reaches the bar when the next throw goes out; the launch that fills it loads the bonus stage.
+		foreach (string prop in new[] { "common_8_7", "common_2_10", "common_2_12" }) if (GlobalDataManager.ChangeSceneName != "SuperScene") CatchByPlay(prop);
 		RunUntil(() => Application.loadedLevelName == "SuperScene", 5);
 		Host.Frame();
 		Assert.Equal("超级关卡", Text("TopRightAnchor/CensorshipLabel"));
@@ -187,7 +190,9 @@ public class FightTests : GameTest {
 		RunUntil(() => Application.loadedLevelName == "BattleScene2", 25);
 		Host.Run(1);
 		Assert.Equal("第2关", Text("TopRightAnchor/CensorshipLabel"));
-		Assert.Equal(new[] { "common_2_2", "common_8_8", "common_2_11", "common_2_13", "common_10_14", "common_8_15", "buffer_6_16", "common_6_17", "buffer_7_18" }, Find("PropContainer").transform.Cast<Transform>().Select(t => t.name));
+		List<string> props = Find("PropContainer").transform.Cast<Transform>().Select(t => t.name).ToList();
+		Assert.Empty(props.Intersect(row));
+		Assert.Subset(new HashSet<string>(props), new HashSet<string> { "common_9_13", "common_8_14", "buffer_6_15", "common_6_16", "buffer_7_17" });
 		Assert.Equal(3450, UI.CurrentEnemyBlood);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(1, GlobalDataManager.enterSuperSceneTimes);

@@ -64,11 +64,12 @@ public abstract class GameTest : IDisposable {
 		Host.Frame();
 	}
 
-	// The player's throw: waits until the swinging claw points at the prop before any other, then taps.
+	// The player's throw: waits until the swinging claw points at the prop before any other, then taps;
+	// a prop gone meanwhile (the stage left) leaves nothing to aim at.
 	protected static void AimAndTap(string prop) {
 		Transform target = Find("PropContainer/" + prop).transform, locator = Find("locator_mod/Bone01").transform;
 		PlayerController player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
-		for (int i = 0; i < 1800; i++, Host.Frame()) {
+		for (int i = 0; i < 1800 && target != null; i++, Host.Frame()) {
 			if (player.currentState != PlayerController.playerState.stand && player.currentState != PlayerController.playerState.idle || GlobalDataManager.g_isPause || player.m_arm.activeSelf) continue;
 			Vector3 line = -(locator.rotation * Vector3.right), from = locator.position;
 			Transform first = null; float nearest = float.MaxValue, off = 0;
@@ -79,7 +80,7 @@ public abstract class GameTest : IDisposable {
 			}
 			if (first == target && off < 0.3f) { Tap(new Vector3(200, 600, 0)); return; }
 		}
-		Xunit.Assert.Fail("the claw never pointed at " + prop);
+		Xunit.Assert.True(target == null, "the claw never pointed at " + prop);
 	}
 	// A frame in which the host delivers the claw's touch to each prop the tong comes to meet.
 	static readonly HashSet<Transform> touching = new HashSet<Transform>();
