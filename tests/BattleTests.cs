@@ -10,7 +10,7 @@ public class BattleTests : GameTest {
 		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = false;
 		GlobalDataManager.gCurCensorshipId = GlobalDataManager.gNormalCurCensorshipId = id;
-		if (propsSeen) GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2", "common_1", "buffer_6", "common_6", "common_9" }));
+		if (propsSeen) SeeEveryPropKind();
 		Application.LoadLevel("BattleScene2");
 		Host.Frame();
 		Host.Frame();

@@ -10,7 +10,7 @@ public class FightTests : GameTest {
 	static void Fight(Action setup = null, int level = 1) {
 		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = false;
-		GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2", "common_1", "buffer_6", "common_6", "common_9" }));
+		SeeEveryPropKind();
 		if (setup != null) setup();
 		Application.LoadLevel("MapCersorship");
 		Host.Run(0.5f);

@@ -64,6 +64,10 @@ public abstract class GameTest : IDisposable {
 		Host.Frame();
 	}
 
+	// Every prop kind the levels use counts as already seen, so no new-prop hint opens.
+	protected static void SeeEveryPropKind() {
+		GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2", "common_1", "buffer_6", "common_6", "common_9" }));
+	}
 	// The player's throw: waits until the swinging claw points at the prop before any other, then taps;
 	// a prop gone meanwhile (the stage left) leaves nothing to aim at.
 	protected static void AimAndTap(string prop) {

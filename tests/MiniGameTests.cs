@@ -12,7 +12,7 @@ public class MiniGameTests : GameTest {
 		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = false;
 		GlobalDataManager.gCurCensorshipId = GlobalDataManager.gNormalCurCensorshipId = 0;
-		GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(new List<string> { "common_8", "common_10", "common_5", "buffer_7", "common_2" }));
+		SeeEveryPropKind();
 		Application.LoadLevel("BattleScene2");
 		Host.Run(6);
 		heroStart = Hero.transform.position;

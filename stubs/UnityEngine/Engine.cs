@@ -143,10 +143,11 @@ namespace UnityEngine {
 		internal static void Frame() {
 			ForEachLive(mb => { if (!mb.started) { mb.started = true; Call(mb, "Start", null, true); } });
 			// FixedUpdate in steps of fixedDeltaTime of scaled time (none while time is frozen), deltaTime being the step.
-			for (float dt = Time.deltaTime; fixedTime + Time.fixedDeltaTime <= Time.time; fixedTime += Time.fixedDeltaTime, Time.deltaTime = dt) {
-				Time.deltaTime = Time.fixedDeltaTime;
+			float frameDelta = Time.deltaTime;
+			Time.deltaTime = Time.fixedDeltaTime;
+			for (; fixedTime + Time.fixedDeltaTime <= Time.time; fixedTime += Time.fixedDeltaTime)
 				ForEachLive(mb => { if (mb.started) Call(mb, "FixedUpdate", null, false); });
-			}
+			Time.deltaTime = frameDelta;
 			ForEachLive(mb => { if (mb.started) Call(mb, "Update", null, false); });
 			RunInvokes();
 			RunCoroutines();
