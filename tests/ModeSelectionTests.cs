@@ -50,6 +50,12 @@ public class ModeSelectionTests : GameTest {
 		ToHub(false);
 		Host.Click("UIPanel/AchievementButton");
 		Host.Run(1);
+		Vector3 first = Find("AchievementInterface(Clone)/AchievementInterface").transform.position;
+		Host.Click("AchievementInterface(Clone)/AchievementInterface/CloseButton");
+		Host.Run(1);
+		Host.Click("UIPanel/AchievementButton");
+		Host.Run(1);
+		Assert.Equal(first, Find("AchievementInterface(Clone)/AchievementInterface").transform.position);
 		Tap("Button/RightDoor");
 		Host.Run(2);
 		Assert.Equal(0, Find("player_mode_01").transform.position.x);
