@@ -1,5 +1,6 @@
 // Job 26: the battle tutorial (UICensorshipNewbieControl on Prefabs/NewbieGuide/TutoriaPanel) and
 // the battle intro lines (TheTutorialInBattleScene on the same view).
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -35,7 +36,21 @@ public class TutorialTests : GameTest {
 		}
 		return null;
 	}
-	static void RunUntilStep(int step) { for (int i = 0; i < 600 && Guide.Step != step; i++) Host.Frame(); Assert.Equal(step, Guide.Step); }
+	// Frames until the step; the host delivers a hero's weapon's trigger when it comes to meet the monster's body.
+	static void RunUntilStep(int step) {
+		Collider body = GameObject.FindGameObjectWithTag("Monster").GetComponent<Collider>();
+		HashSet<Collider> meeting = new HashSet<Collider>();
+		for (int i = 0; i < 600 && Guide.Step != step; i++) {
+			Host.Frame();
+			foreach (CapsuleCollider w in GameObject.FindGameObjectWithTag("Hero").GetComponentsInChildren<CapsuleCollider>()) {
+				Bounds a = w.bounds, b = body.bounds;
+				bool meets = w.enabled && w.gameObject.tag != "Hero" && Enumerable.Range(0, 3).All(k => a.min[k] <= b.max[k] && b.min[k] <= a.max[k]);
+				if (!meets) meeting.Remove(w);
+				else if (meeting.Add(w)) w.SendMessage("OnTriggerEnter", body);
+			}
+		}
+		Assert.Equal(step, Guide.Step);
+	}
 	// The detour's ModeSelection visit, then the next tutorial battle.
 	static void ReturnForTheLastSteps() {
 		ToStartScreen();
@@ -99,6 +114,8 @@ public class TutorialTests : GameTest {
 		Tap();
 		Assert.Equal("common_1_3", Grab());
 		RunUntilStep(14);
+		// The egg and the pearl, crits or not, leave the monster most of its blood.
+		Assert.InRange(int.Parse(Find("TopRightAnchor/MonsterBloodLabel").GetComponent<UILabel>().text), 3000 - 824, 3000 - 687);
 		Continue();
 		Host.Frame();
 		Assert.Equal("ModeSelection", Application.loadedLevelName);
