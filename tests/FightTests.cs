@@ -37,9 +37,8 @@ public class FightTests : GameTest {
 	}
 	// The host delivers a trigger to a weapon collider that is switched on and overlaps the other fighter, as physics would.
 	static void Hit(Transform weapon, Transform target) {
-		Bounds a = weapon.GetComponent<CapsuleCollider>().bounds, b = target.GetComponent<Collider>().bounds;
 		Assert.True(weapon.GetComponent<CapsuleCollider>().enabled);
-		for (int i = 0; i < 3; i++) Assert.True(a.min[i] <= b.max[i] && b.min[i] <= a.max[i]);
+		Assert.True(Meet(weapon.GetComponent<CapsuleCollider>(), target.GetComponent<Collider>()));
 		weapon.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
 	}
 	static UIController UI { get { return Find("UIPanel").GetComponent<UIController>(); } }

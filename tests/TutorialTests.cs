@@ -43,8 +43,7 @@ public class TutorialTests : GameTest {
 		for (int i = 0; i < 600 && Guide.Step != step; i++) {
 			Host.Frame();
 			foreach (CapsuleCollider w in GameObject.FindGameObjectWithTag("Hero").GetComponentsInChildren<CapsuleCollider>()) {
-				Bounds a = w.bounds, b = body.bounds;
-				bool meets = w.enabled && w.gameObject.tag != "Hero" && Enumerable.Range(0, 3).All(k => a.min[k] <= b.max[k] && b.min[k] <= a.max[k]);
+				bool meets = w.enabled && w.gameObject.tag != "Hero" && Meet(w, body);
 				if (!meets) meeting.Remove(w);
 				else if (meeting.Add(w)) w.SendMessage("OnTriggerEnter", body);
 			}
