@@ -384,7 +384,7 @@ public class PetSelectionControl : MonoBehaviour {
 	private void PetControl () {
 		if (Input.GetMouseButtonDown(0) && !canRotate) {
 
-			canRotate=true;
+			canRotate=false;
 
 			ray=UICamera.mainCamera.ScreenPointToRay(Input.mousePosition);
 			if (Physics.Raycast(ray, out hit)) {
@@ -554,8 +554,9 @@ public class PetSelectionControl : MonoBehaviour {
 			}
 			GlobalDataManager.hehe = true;
 			GlobalDataManager.CurrentUser.CurrentUserCoin-=25000;
-			GlobalFunctionManager.SaveUserInfo(GlobalDataManager.CurrentUser);
+			totalCoinLabel.text=GlobalDataManager.CurrentUser.CurrentUserCoin.ToString();
 			BuyPet2Success();
+			GlobalFunctionManager.SaveUserInfo(GlobalDataManager.CurrentUser);
 			GlobalFunctionManager.ShowTips ("购买宠物成功！",0,transform.parent);
 		}else{
 			
@@ -612,8 +613,9 @@ public class PetSelectionControl : MonoBehaviour {
 			}
 			GlobalDataManager.hehe = true;
 			GlobalDataManager.CurrentUser.CurrentUserCoin-=25000;
-			GlobalFunctionManager.SaveUserInfo(GlobalDataManager.CurrentUser);
+			totalCoinLabel.text=GlobalDataManager.CurrentUser.CurrentUserCoin.ToString();
 			BuyPet3Success();
+			GlobalFunctionManager.SaveUserInfo(GlobalDataManager.CurrentUser);
 			GlobalFunctionManager.ShowTips ("购买宠物成功！",0,transform.parent);
 		} else {
 			GlobalDataManager.hehe=true;
@@ -711,16 +713,16 @@ public class PetSelectionControl : MonoBehaviour {
 				isUpdating=false;
 				return ;
 			}
-			if (myPet_03.CurrentLevel == 1) {
-				describleLabel_04.text = "奖励时间增加";
-				addPercentLabel_04.gameObject.SetActive(true);
-			}
 			int costPointValue = GetNextLevelCoin(p);
 			if (GlobalDataManager.CurrentUser.CurrentUserCoin - costPointValue < 0) {
 				Debug.Log("Sorry! You don't have enouth coin!");
 				NotEnoughCoinMethod();
 				isUpdating=false;
 				return ;
+			}
+			if (myPet_03.CurrentLevel == 1) {
+				describleLabel_04.text = "奖励时间增加";
+				addPercentLabel_04.gameObject.SetActive(true);
 			}
 			GlobalDataManager.hehe=true;
 			GlobalDataManager.CurrentUser.CurrentUserCoin-=costPointValue;
@@ -835,6 +837,7 @@ public class PetSelectionControl : MonoBehaviour {
 		} else {
 			GlobalDataManager.hehe=true;
 			GlobalDataManager.CurrentUser.CurrentUserCoin-=2000;
+			totalCoinLabel.text=GlobalDataManager.CurrentUser.CurrentUserCoin.ToString();
 			GlobalFunctionManager.ShowTips ("没有抽中任何宠物，下次好运哦！",0.8f,transform.parent);
 			isHardShake = true;
 			StartCoroutine (WaitForSecond ());

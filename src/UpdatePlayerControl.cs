@@ -94,6 +94,7 @@ public class UpdatePlayerControl : MonoBehaviour
 						playerInfo.SetActive (false);
 						updateEffect.SetActive (false);
 						isShowHeroPanel = true;
+						PanelDataRefresh ();
 						ShowTargetModels ("hero", 1);
 						nextPageButton.gameObject.SetActive (false);
 						previousPageButton.gameObject.SetActive (false);
@@ -843,7 +844,7 @@ public class UpdatePlayerControl : MonoBehaviour
 						updateString_01 = "攻击：+1%";
 						effectPos = new Vector3 (50, -57, 0);
 			
-						RefreshHeroInfo (sprite_02, GetNextLevelCostForHero (400, GlobalDataManager.CurrentUser.CurrentHero.AttackLevel, 15), (float)GlobalDataManager.CurrentUser.CurrentHero.Attack * 5, 0.05f, GlobalDataManager.CurrentUser.CurrentHero.AttackLevel);
+						RefreshHeroInfo (sprite_02, GetNextLevelCostForHero (400, GlobalDataManager.CurrentUser.CurrentHero.AttackLevel, 15), (float)GlobalDataManager.CurrentUser.CurrentHero.Attack, 0.01f, GlobalDataManager.CurrentUser.CurrentHero.AttackLevel);
 				} else if (button.name == updateCritButton.name) {
 			
 						if (GlobalDataManager.CurrentUser.CurrentHero.CritLevel >= 50) {
@@ -941,7 +942,7 @@ public class UpdatePlayerControl : MonoBehaviour
 				// A drag only rotates the model when the press lands on a collider whose name
 				// contains "player" or "hero". Releasing the button stops the drag.
 				if (Input.GetMouseButtonDown (0) && !canRotate) {
-						canRotate = true;
+						canRotate = false;
 						ray = UICamera.mainCamera.ScreenPointToRay (Input.mousePosition);
 						if (Physics.Raycast (ray, out hitInfo)) {
 								GameObject hitObj = hitInfo.collider.gameObject;

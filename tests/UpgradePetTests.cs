@@ -139,6 +139,8 @@ public class UpgradePetTests : GameTest {
 		Assert.Equal(1100, GlobalDataManager.CurrentUser.CurrentUserCoin);
 		Assert.Equal(2, hero.AttackLevel);
 		Assert.Equal(0.02, hero.Attack, 6);
+		Assert.Equal("2%", Text(Up + "HeroInfo/Sprite_02/CurrentLabel"));
+		Assert.Equal("+1%", Text(Up + "HeroInfo/Sprite_02/NextLevelLabel"));
 		// Blood at level 3: 500 compounded by 1/16 twice, cut to 564.
 		hero.BloodLevel = 3;
 		Host.Click(Up + "HeroInfo/Sprite_01/UpdateBloodButton");
@@ -154,6 +156,31 @@ public class UpgradePetTests : GameTest {
 		Assert.Equal(2, SavedUser.CurrentHero.AttackLevel);
 		Assert.Equal(4, SavedUser.CurrentHero.BloodLevel);
 		Assert.Equal(0.3f, Find("player_mode_01(Clone)").GetComponent<ModeSelectionSceneControl>().HeroSpeed);
+	}
+
+	// The tutorial's way in shows the hero panel, filled.
+	[Fact]
+	public void NewTrainerOpensTheHeroPanelWithItsData() {
+		Open("PlayerSelectionButton", 1500);
+		Find("UpdateInterface(Clone)").GetComponent<UpdatePlayerControl>().IsNewTrainer = true;
+		Assert.True(Find(Up + "HeroInfo").activeSelf);
+		Assert.Equal("400", Text(Up + "HeroInfo/Sprite_02/CostLabel"));
+		Assert.Equal("LV.1", Text(Up + "HeroInfo/Sprite_01/LevelLabel"));
+	}
+
+	// A press that meets no collider (the screen still sliding in from above) does not make a drag turn the model.
+	[Fact]
+	public void ADragFromAPressOffTheModelLeavesItSpinning() {
+		ToHub(false);
+		Host.Click("UIPanel/PlayerSelectionButton");
+		Host.Frame();
+		Transform model = Find(Up + "Models/player_01").transform;
+		float start = model.localEulerAngles.y;
+		Host.SetMouse(new Vector3(100, 100, 0));
+		Host.SetMouseButton(0, true);
+		for (int i = 1; i <= 30; i++) { Host.SetMouse(new Vector3(100 + 10 * i, 100, 0)); Host.Frame(); }
+		Host.SetMouseButton(0, false);
+		Assert.Equal(start + 20, model.localEulerAngles.y, 1);
 	}
 
 	[Fact]
@@ -197,11 +224,29 @@ public class UpgradePetTests : GameTest {
 		Assert.Equal("pet_fish", GlobalDataManager.CurrentUser.CurrentPet.Name);
 	}
 
+	// Each purchase shows the coins left and saves the pet owned, as a game ending there keeps it; the
+	// parrot's first level-up without the coins leaves its labels.
+	[Fact]
+	public void BoughtPetsAreSavedOwnedAndTheCoinsLeftShow() {
+		Open("PetSelectionButton", 50000);
+		Host.Click(Pet + "Pet_03/Image Button");
+		Assert.Equal("25000", Text(Pet + "CoinSprite/CoinLabel"));
+		Assert.True(SavedPet("pet_seal").HadBuy);
+		Host.Click(Pet + "Pet_04/Image Button");
+		Assert.Equal("0", Text(Pet + "CoinSprite/CoinLabel"));
+		Assert.Equal(0, SavedUser.CurrentUserCoin);
+		Assert.True(SavedPet("pet_parrot").HadBuy);
+		Host.Click(Pet + "Pet_04/Image Button");
+		Assert.Equal("增加超级关卡扯取时间", Child(Pet + "Pet_04/DescribleLabel").GetComponent<UILabel>().text);
+		Assert.False(Child(Pet + "Pet_04/AddPercentLabel").activeSelf);
+	}
+
 	[Fact]
 	public void EggDrawTakes2000CoinsAndTooFewOpensTheCoinShop() {
 		Open("PetSelectionButton", 2500);
 		Host.Click(Pet + "Pet_01/Image Button");
 		Assert.Equal(500, GlobalDataManager.CurrentUser.CurrentUserCoin);
+		Assert.Equal("500", Text(Pet + "CoinSprite/CoinLabel"));
 		Host.Run(1);
 		Assert.Equal(Vector3.zero, Find(Pet + "EggSprite").transform.localEulerAngles);
 		Host.Click(Pet + "Pet_01/Image Button");
