@@ -401,8 +401,9 @@ public class MapPathControl : MonoBehaviour
                             selectEffect.transform.position = new Vector3(tempNodeObj.transform.position.x, tempNodeObj.transform.position.y, 214);
 
                             // Tapping the stage the hero stands on finishes at once. StartMove
-                            // then finds the same index and returns without adding a path.
-                            if (tempNodeObj.transform.position.Equals(curStandObject.transform.position))
+                            // then finds the same index and returns without adding a path. While
+                            // he walks, nextReachPos is ahead of curStandObject, the stage he left.
+                            if (tempNodeObj.transform.position.Equals(curStandObject.transform.position) && nextReachPos == curStandObject)
                             {
                                 CompleteMove();
                             }

@@ -22,8 +22,8 @@ public class NumLabelAnimator : MonoBehaviour
         set
         {            
             // Restarts from the last settled value mValue, not the displayed one, so a retarget
-            // mid-animation jumps back before counting.
-            if (value != mValue || (mPlay && value != mTargetValue))
+            // mid-animation jumps back before counting; the same target again leaves it running.
+            if (value != (mPlay ? mTargetValue : mValue))
             {
                 mTargetValue = value;
                 mCurrentFrame = 0;

@@ -246,9 +246,9 @@ public class SelCensorshipWindowControl : MonoBehaviour {
 		mapCensorshipWindowInterface.SetActive (false);
 		if (energyInterface == null)
 		{
-			// Searches for "BuyCoinInterface(Clone)" even though this method loads
-			// BuyEnergyInterface; the instance is cached in energyInterface afterwards.
-			Transform obj =this.transform.parent.transform.parent.FindChild ("BuyCoinInterface(Clone)");
+			// Reuses an existing energy shop under the grandparent; the instance is cached in
+			// energyInterface afterwards.
+			Transform obj =this.transform.parent.transform.parent.FindChild ("BuyEnergyInterface(Clone)");
 			if (obj == null)
 			{
 				Object resource = Resources.Load ("Prefabs/UI/BuyEnergyInterface");

@@ -4,16 +4,19 @@ public class SpuerTipsControl : MonoBehaviour {
 
 
     /// <summary>
-    /// Screen size is read when the component is created; 450 pixels past each edge keeps the
-    /// banner offscreen.
+    /// Screen size is read in Start, as Unity forbids reading it while the component is
+    /// constructed; 450 pixels past each edge keeps the banner offscreen.
     /// </summary>
-    Vector3 startPostion = new Vector3(Screen.width + 450, Screen.height * 2 / 3, 0);
-    Vector3 MidPostion = new Vector3(Screen.width/2, Screen.height * 2 / 3, 0);
-    Vector3 EndPostion = new Vector3(-450, Screen.height * 2 / 3, 0);
+    Vector3 startPostion;
+    Vector3 MidPostion;
+    Vector3 EndPostion;
     
 
 	// Use this for initialization
 	void Start () {
+        startPostion = new Vector3(Screen.width + 450, Screen.height * 2 / 3, 0);
+        MidPostion = new Vector3(Screen.width/2, Screen.height * 2 / 3, 0);
+        EndPostion = new Vector3(-450, Screen.height * 2 / 3, 0);
 
 
         this.transform.position = UICamera.mainCamera.ScreenToWorldPoint(startPostion);

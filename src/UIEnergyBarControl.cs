@@ -453,8 +453,9 @@ public class UIEnergyBarControl : MonoBehaviour
 			}else{
 				EnergyFly(energyContainer.transform.GetChild(energyContainer.transform.childCount - 1).gameObject);
 				
-				// Going through the property keeps totalEnergyCount and the user's count in step.
-				TotalEnergyCount --;
+				// Going through the property keeps totalEnergyCount and the user's count in step;
+				// the user's live count is spent, not the value cached at startup.
+				TotalEnergyCount = (float)currentUser.EnergyCount - 1;
 			}
 			num --;
 			if(num <= 0)

@@ -7,12 +7,14 @@ using Xunit;
 public class MapTests : GameTest {
 	const string Window = "UIPanel/MapCensorshipInterface/Window/";
 
-	// The program's start, the story left, then the map as the hub's LeftDoor loads it.
+	// The program's start, the story left, then the map as the hub's LeftDoor loads it, the user
+	// given this energy (saved, as a play leaves it).
 	static void OpenMap(bool tutorial, string passData = null, double energy = 5) {
 		ToStartScreen();
 		GlobalDataManager.gameSetting.isTutorial = tutorial;
 		GlobalDataManager.CurrentUser.EnergyCount = energy;
 		GlobalDataManager.CurrentUser.QuitTime = System.DateTime.Now;
+		GlobalFunctionManager.SaveUserInfo(GlobalDataManager.CurrentUser);
 		if (passData != null) PlayerPrefs.SetString("CensorshipPassData", passData);
 		Application.LoadLevel("MapCersorship");
 		Host.Run(0.5f);
@@ -47,6 +49,20 @@ public class MapTests : GameTest {
 		Assert.Equal("1", Find(Window + "Title").GetComponent<UILabel>().text);
 		Assert.Equal("x1", Find(Window + "CountBomb").GetComponent<UILabel>().text);
 		Assert.Equal(0, GlobalDataManager.gCurCensorshipId);
+	}
+
+	[Fact]
+	public void ATapOnTheLevelJustLeftTurnsTheWalkingHeroBackAndOpensOnlyItsWindow() {
+		OpenMap(false, "[{\"Id\":1,\"StarLevel\":3},{\"Id\":2,\"StarLevel\":1},{\"Id\":3,\"StarLevel\":0}]");
+		TapNode(2);
+		Host.Run(0.5f);
+		TapNode(3);
+		Host.Run(0.5f);
+		Assert.False(Active(Window + "Title"));
+		Host.Run(3);
+		Assert.Equal(Find("Node3").transform.position.x + 50, Hero.transform.position.x, 2);
+		Assert.Equal("3", Find(Window + "Title").GetComponent<UILabel>().text);
+		Assert.True(Active(Window + "Title"));
 	}
 
 	[Fact]
@@ -159,6 +175,14 @@ public class MapTests : GameTest {
 		Host.Run(1.5f);
 		Assert.Equal("BattleScene2", Application.loadedLevelName);
 		Assert.Equal(0, GlobalDataManager.gNormalCurCensorshipId);
+	}
+
+	[Fact]
+	public void GoAboveFiveEnergySpendsOnePointOfTheUsersCount() {
+		OpenWindow(14.5);
+		Host.Click(Window + "GoButton");
+		Host.Frame();
+		Assert.Equal(13.5, SavedUser.EnergyCount, 2);
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// Jobs 4-6: the settings panel, the quit dialog, ConfirmExit and ErrorInfoPop, and label fonts.
+// Jobs 4-6: the settings panel, the quit dialog, ConfirmExit and ErrorInfoPop, label fonts and a counting number label.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -145,6 +145,22 @@ public class SettingsTests : GameTest {
 		Host.Run(0.5f);
 		Assert.True(closed);
 		Assert.Null(Find("UIPanel/ErrorInfoPop(Clone)"));
+	}
+
+	[Fact]
+	public void ANumberLabelCountsUpToItsValueAndTheSameValueAgainDoesNotRestartTheCount() {
+		NumLabelAnimator count = Host.Build("Count UILabel NumLabelAnimator").GetComponent<NumLabelAnimator>();
+		UILabel label = count.GetComponent<UILabel>();
+		count.InitValue(0);
+		count.Value = 100;
+		Host.Run(0.2f);
+		int shown = int.Parse(label.text);
+		Assert.InRange(shown, 1, 99);
+		count.Value = 100;
+		Host.Run(0.05f);
+		Assert.True(int.Parse(label.text) >= shown, label.text + " after " + shown);
+		Host.Run(1);
+		Assert.Equal("100", label.text);
 	}
 
 	[Fact]
