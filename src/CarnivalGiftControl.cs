@@ -175,18 +175,15 @@ public class CarnivalGiftControl : MonoBehaviour
         awards.Clear();
         // Any running shake or break tween is removed from each egg. The break shake loops with no
         // end, so it would otherwise continue into the next draw.
-        iTween iTw = firstEgg.GetComponent<iTween>();
-        if (iTw != null)
+        foreach (iTween iTw in firstEgg.GetComponents<iTween>())
         {
             Destroy(iTw);
         }
-        iTw = secondEgg.GetComponent<iTween>();
-        if (iTw != null)
+        foreach (iTween iTw in secondEgg.GetComponents<iTween>())
         {
             Destroy(iTw);
         }
-        iTw = thirdEgg.GetComponent<iTween>();
-        if (iTw != null)
+        foreach (iTween iTw in thirdEgg.GetComponents<iTween>())
         {
             Destroy(iTw);
         }

@@ -9,9 +9,9 @@ public class EffectHelper
     /// <param name="on"></param>
     public static bool setActive(GameObject target, bool on)
     {
-        // Compares activeInHierarchy, so the result can differ from activeSelf when a parent is
-        // inactive.
-        if (target.activeInHierarchy != on)
+        // Compares activeSelf, the state SetActive changes, so a target under an inactive parent
+        // is still switched.
+        if (target.activeSelf != on)
         {
             target.SetActive(on);
             return true;

@@ -329,7 +329,7 @@ public class MapCameraControl : MonoBehaviour
             }
             else
             {
-                StartCoroutine(readCensorshipXML());
+                StartCoroutine(readNewCensorshipXML());
             }
         }
         else

@@ -33,9 +33,9 @@ public class TipsUIControl : MonoBehaviour {
 		set
 		{
 			isShow = value;
-			// Every set, true or false, schedules a show after delayTime, so DelayTime must be set
-			// before it.
-			StartCoroutine(WaitForShow(delayTime));
+			// Setting true schedules a show after delayTime, so DelayTime must be set before it.
+			if (isShow)
+				StartCoroutine(WaitForShow(delayTime));
 		}
 	}
 	
