@@ -227,7 +227,8 @@ public class AchievementControl :MonoBehaviour
         string list_data = GlobalFunctionManager.AchievementDataListToString(tADList);
         GlobalFunctionManager.saveLocalData(AchievementData.g_KeyName, list_data);
 
-        // The list redraws one second after the claim; until then only this button is hidden.
+        // The list redraws one second after the claim, unless another tier was chosen meanwhile;
+        // until then only this button is hidden.
         StartCoroutine(waitToOpen(curIndex));
         button.gameObject.SetActive(false);
     }
@@ -236,6 +237,7 @@ public class AchievementControl :MonoBehaviour
     IEnumerator waitToOpen(int tIndex)
     {
         yield return new WaitForSeconds(1);
+        if (tIndex != curIndex) yield break;
         List<AchievementData> tList = getAchievementLevelData(tIndex, aDataList);
         resetScrollView(tList);
     }
@@ -366,8 +368,10 @@ public class AchievementControl :MonoBehaviour
         // nothing.
         if (isShow && achievementInterface.activeSelf == false)
         {
-            // Rebuilds from the tables and saved progress before every slide-in.
+            // Rebuilds from the tables and saved progress before every slide-in, and redraws the
+            // chosen tier from it.
             AwakeRepick();
+            resetScrollView(getAchievementLevelData(curIndex, aDataList));
             uiManager.InterfaceSlideIn(achievementInterface, null, true, null);
         }
         else if (!isShow && achievementInterface.activeSelf == true)

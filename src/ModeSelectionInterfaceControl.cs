@@ -105,7 +105,7 @@ public class ModeSelectionInterfaceControl : MonoBehaviour
                 // The index is cleared before the screen opens so the next Update does not open it
                 // again.
                 GlobalDataManager.showInterfaceIndex = 0;
-                PlayerSelectionButtonOnClick(playerSelectionButton.gameObject);
+                PlayerSelectionButtonOnClick(gameObject);
                 break;
             case 2://打开技能升级界面
                 GlobalDataManager.showInterfaceIndex = 0;
@@ -113,7 +113,7 @@ public class ModeSelectionInterfaceControl : MonoBehaviour
                 break;
             case 3://打开宠物数值升级界面
                 GlobalDataManager.showInterfaceIndex = 0;
-                PetSelectionButtonOnClick(petSelectionButton.gameObject);
+                PetSelectionButtonOnClick(gameObject);
                 break;
             default:
                 break;

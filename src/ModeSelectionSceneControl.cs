@@ -407,9 +407,8 @@ public class ModeSelectionSceneControl : MonoBehaviour
         table.Add("name", "selfRotation");
         table.Add("easeType", iTween.EaseType.linear);
         table.Add("loopType", iTween.LoopType.none);
-        // The speed is fixed from the deltaTime of the frame that starts the move. At 60 fps that
-        // gives about 550 * 0.0167 ≈ 9.2 units per second.
-        table.Add("speed", 550 * Time.deltaTime);
+        // 550 units per 60 frames, about 9.2 units per second whatever the frame time.
+        table.Add("speed", 550f / 60);
         table.Add("position", new Vector3(x, base.transform.position.y, base.transform.position.z));
         table.Add("oncomplete", readyToDesin);
         table.Add("oncompletetarget", base.gameObject);

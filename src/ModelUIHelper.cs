@@ -23,14 +23,15 @@ public class ModelUIHelper : MonoBehaviour {
     public Vector2 offset = Vector2.zero;
 
     void Start() {
-        // referTo is only set by the three-argument mount; otherwise the whole model is the
-        // anchor.
+        // referTo is only set by the three-argument mount; otherwise, or when no child has that
+        // name, the whole model is the anchor.
         if (referTo != null)
         {
             referToObj = getChild(obj.transform, referTo);
             if (referToObj == null)
             {
                 Debug.LogWarning("WARN: not found child with name:" + referTo);
+                referToObj = obj;
             }
         }
         else
@@ -38,9 +39,9 @@ public class ModelUIHelper : MonoBehaviour {
             referToObj = obj;
         }
         Vector3 size = getModelSize();
-        // Anchor height above the reference point; pivotFactor 0.5 with a 2-unit mesh at scale 1
-        // gives 1 unit up.
-        height = obj.transform.localScale.y * size.y * pivotFactor;
+        // Anchor height above the reference point; the size is already in world units, so
+        // pivotFactor 0.5 with a model 2 units tall gives 1 unit up.
+        height = size.y * pivotFactor;
 	}
 
     /// <summary>
@@ -63,7 +64,9 @@ public class ModelUIHelper : MonoBehaviour {
             mesh.CombineMeshes(combine);
         }
 
-        return mesh.bounds.size;
+        Vector3 size = mesh.bounds.size;
+        Destroy(mesh);
+        return size;
     }
 
     /// <summary>
@@ -87,7 +90,6 @@ public class ModelUIHelper : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		// Throws if referTo named no child, since referToObj then stays null.
 		Vector3 referPosition = referToObj.transform.position;
         referPosition.y += height;
 

@@ -279,9 +279,9 @@ public class SkillUpdateControl : MonoBehaviour {
 			else if(skill.Name=="Shield")
 			{
 				int addValue=GetNextLevelDamage(skill.SkillLevel);
-				// Overwrites the value just computed; the shield value is 20% plus 2% per level
-				// above 1, e.g. level 3 shows 24.
-				addValue=20+(skill.SkillLevel-1)*2;
+				// Overwrites the value just computed with the next level's shield value: 20% plus
+				// 2% per level above 1, e.g. level 3 shows level 4's 26.
+				addValue=20+skill.SkillLevel*2;
 				attackLabel_Current.text=skill.SkillDamage.ToString()+"%";
 				describingLabel_Current.text="[70BCFA]8秒内每次受到怪物攻击可抵挡[FFFB00]"+skill.SkillDamage+"[70BCFA]%伤害";
 				attackLabel_Next.text="2"+"%";
@@ -416,7 +416,7 @@ public class SkillUpdateControl : MonoBehaviour {
 				// saved data both show the new level.
 				SwitchSkill(skillTog_1.gameObject);
 				SaveInfo();
-				damageString="攻击:"+"+"+magicSkillDamage[currentSkill.SkillLevel-1];
+				damageString="攻击:"+"+"+(magicSkillDamage[currentSkill.SkillLevel-1]-magicSkillDamage[currentSkill.SkillLevel-2]);
 			}
 			else if(currentSkill.Name=="Shield")
 			{
@@ -431,7 +431,7 @@ public class SkillUpdateControl : MonoBehaviour {
 				currentSkill.SkillDamage=bloodSkillDamage[currentSkill.SkillLevel-1];
 				SwitchSkill(skillTog_3.gameObject);
 				SaveInfo();
-				damageString="加血:"+"+"+bloodSkillDamage[currentSkill.SkillLevel-1];
+				damageString="加血:"+"+"+(bloodSkillDamage[currentSkill.SkillLevel-1]-bloodSkillDamage[currentSkill.SkillLevel-2]);
 			}
 
 			updateEffect.SetActive(true);

@@ -36,12 +36,12 @@ public class StartSceneUIControl : MonoBehaviour {
 		quitControl=UICamera.mainCamera.transform.FindChild("UIPanel/QuitInterface").GetComponent<QuitInterfaceControl>();
 		GetUserInfo ();
 
-		// spear is elapsed time; time counts calendar days, so 23:00 to 01:00 is one day.
-		System.TimeSpan spear = System.DateTime.Now - GlobalDataManager.gameSetting.lastSignInTime;
+		// time counts calendar days, so 23:00 to 01:00 is one day and a skipped date breaks the
+		// run even under 48 hours.
 		int time = (System.DateTime.Now.Date - GlobalDataManager.gameSetting.lastSignInTime.Date).Days;
 
 		//一天内连续登入
-		if (spear.Days <= 1) {
+		if (time <= 1) {
 			// A second launch on the same date shows no reward and leaves lastSignInTime
 			// unchanged.
 			if (time >= 1) {
@@ -62,7 +62,7 @@ public class StartSceneUIControl : MonoBehaviour {
 			}
 		}
 		//未登入超过一天
-		else if (spear.Days > 1) {
+		else if (time > 1) {
 			GlobalDataManager.gameSetting.ContinuousSignInCount=1;
 			GlobalDataManager.gameSetting.lastSignInTime = System.DateTime.Now;
 			Object tmp = Resources.Load ("prefabs/UI/DailyAttendance");

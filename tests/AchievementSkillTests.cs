@@ -97,6 +97,32 @@ public class AchievementSkillTests : GameTest {
 	}
 
 	[Fact]
+	public void ATabChosenRightAfterAClaimKeepsItsList() {
+		Claimable(1, 1);
+		Open("AchievementButton");
+		Host.Click(Grid + "2/GetAward");
+		Host.Click(Ach + "BtnSystem/Button3");
+		Host.Run(1.1f);
+		Assert.Equal("天下霸君", Text(Grid + "7/LabelContainer/Title"));
+	}
+
+	[Fact]
+	public void ReopenedListShowsAClaimReachedWhileItWasClosed() {
+		Open("AchievementButton");
+		Host.Click(Ach + "BtnSystem/Button3");
+		Host.Click(Ach + "CloseButton");
+		Host.Run(1);
+		// Character level 5, reached on the upgrade screen, is tier 3's fourth entry.
+		Coins(100000);
+		Host.Click("UIPanel/PlayerSelectionButton");
+		Host.Run(1);
+		for (int i = 0; i < 4; i++) Host.Click("UpdateInterface(Clone)/UpdateInterface/PlayerInfo/UpdateButton");
+		Host.Click("UIPanel/AchievementButton");
+		Host.Run(1);
+		Assert.NotNull(Find(Grid + "4/GetAward"));
+	}
+
+	[Fact]
 	public void CloseSlidesTheListOut() {
 		Open("AchievementButton");
 		Host.Click(Ach + "CloseButton");
@@ -128,7 +154,7 @@ public class AchievementSkillTests : GameTest {
 		Assert.Equal("LV.2", Text(Sk + "Toggle_1/LevelLabel"));
 		Assert.Equal("510 升级", Text(Sk + "UpdateButton/ValueLabel"));
 		Host.Run(1);
-		Assert.Equal("攻击:+35", Text(Sk + "ValueLabel(Clone)"));
+		Assert.Equal("攻击:+10", Text(Sk + "ValueLabel(Clone)"));
 		Assert.Equal(2, Find(Sk.TrimEnd('/')).GetComponentsInChildren<ValueLabelController>().Length);
 	}
 

@@ -128,6 +128,20 @@ Level XMLTool
 	}
 
 	[Fact]
+	public void ModelUIHelperHoldsTheWidgetOverHalfTheModelsWorldHeight() {
+		Program.BuildScene(@"""Main Camera"" tag=MainCamera Camera
+Model scale=3,3,3 MeshFilter
+Widget
+");
+		GameObject model = Find("Model");
+		model.GetComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { new Vector3(0, -1, 0), new Vector3(0, 1, 0) } };
+		ModelUIHelper.mount(model, Find("Widget"));
+		Host.Frame();
+		// The model stands 6 units tall in the world, so the widget sits 3 units above it.
+		Assert.Equal(Camera.main.WorldToScreenPoint(new Vector3(0, 3, 0)).y - Screen.height / 2, Find("Widget").transform.localPosition.y, 3);
+	}
+
+	[Fact]
 	public void CoinsOrEnergyChangedWithoutASaveGoBackToTheSavedValues() {
 		ToStartScreen();
 		User user = GlobalDataManager.CurrentUser;

@@ -163,7 +163,9 @@ namespace UnityEngine {
 			if (o.destroyed) return;
 			GameObject go = o as GameObject;
 			if (go == null) {
-				Component c = (Component)o;
+				// An asset made in code (a Mesh) is only marked destroyed, as Unity frees it.
+				Component c = o as Component;
+				if (c == null) { o.destroyed = true; return; }
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && mb.awoken) {
 					if (mb.enabledFlag && c.owner.activeInHierarchy) Call(mb, "OnDisable", null, false);
