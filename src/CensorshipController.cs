@@ -52,8 +52,8 @@ public class CensorshipController : MonoBehaviour
     //得到当前对象
     public static CensorshipController getInstance()
     {
-        // This getter never assigns the static field, so when no instance is set it returns a
-        // fresh MonoBehaviour built with new, not attached to any GameObject.
+        // Awake stores the scene's controller in the static field. With no controller in the scene
+        // it returns a fresh MonoBehaviour built with new, not attached to any GameObject.
         if (instance == null)
         {
             return new CensorshipController();
@@ -214,8 +214,8 @@ public class CensorshipController : MonoBehaviour
     {
         //按照当前道具创建(可能消失也可能增加)
         ClearPorops();
-        Utils.cpoyList(GlobalDataManager.curSceneProp, censorship.List);
-        List<Prop> propList = censorship.List;
+        List<Prop> propList = new List<Prop>();
+        Utils.cpoyList(propList, GlobalDataManager.curSceneProp);
         Prop tmpProp = new Prop();
         for (int i = 0; i < propList.Count; i++)
         {
@@ -404,6 +404,7 @@ public class CensorshipController : MonoBehaviour
     /// </summary>
     void Awake()
     {
+        instance = this;
         if(GlobalDataManager.PropIntroduceDataList!=null)
         {
             GlobalDataManager.PropIntroduceDataList.Clear();
@@ -507,6 +508,7 @@ public class CensorshipController : MonoBehaviour
             // until a read succeeds.
             StartCoroutine(readPIDXML(nameList,pWorthList));
         }
+        www.Dispose();
     }
 
     //引导新产生的飞行道具

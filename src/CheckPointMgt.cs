@@ -20,8 +20,8 @@ public class CheckPointMgt : MonoBehaviour
     {
         if (instance == null)
         {
-            // The instance is created with new instead of AddComponent, so it is not attached to
-            // any GameObject.
+            // Awake stores the scene's component. With none in the scene, the instance is created
+            // with new instead of AddComponent, so it is not attached to any GameObject.
             instance = new CheckPointMgt();
         }
         return instance;
@@ -29,6 +29,7 @@ public class CheckPointMgt : MonoBehaviour
 
     void Awake()
     {
+        instance = this;
         // With no saved value, the default is 0, and the checkpoint defaults to an empty string.
         coin = int.Parse(PlayerPrefs.GetInt("coin", 0).ToString());
         integral = int.Parse(PlayerPrefs.GetInt("integral", 0).ToString());

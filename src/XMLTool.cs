@@ -130,8 +130,8 @@ public class XMLTool : MonoBehaviour
             Prop.AppendChild(localscale);
             name.InnerText = root.transform.GetChild(i).name;
             type.InnerText = GetPropType(name.InnerText).ToString();
-            position.InnerText = root.transform.GetChild(i).position.ToString();
-            localscale.InnerText = root.transform.GetChild(i).localScale.ToString();
+            position.InnerText = root.transform.GetChild(i).position.ToString("R");
+            localscale.InnerText = root.transform.GetChild(i).localScale.ToString("R");
 
             PropMotionManager b = root.transform.GetChild(i).GetComponent<PropMotionManager>();
             XmlNode Propmotion = xmlDoc.CreateElement("propmotion");
@@ -156,15 +156,15 @@ public class XMLTool : MonoBehaviour
             if (b.CircleR_GB != null)
             {
 
-                CircleR_GB.InnerText = b.CircleR_GB.name.ToString() + "=" + b.CircleR_GB.transform.position.ToString();
+                CircleR_GB.InnerText = b.CircleR_GB.name.ToString() + "=" + b.CircleR_GB.transform.position.ToString("R");
             }
             else
             {
                 CircleR_GB.InnerText = "null";
             }
             curRectangularIndex.InnerText = b.curRectangularIndex.ToString(); curTriangleIndex.InnerText = b.curTriangleIndex.ToString(); lineDelay.InnerText = b.lineDelay.ToString();
-            LineTargetPoint.InnerText = b.LineTargetPoint.ToString(); MotionWay.InnerText = b.MotionWay.ToString(); RectangularID.InnerText = b.RectangularID.ToString();
-            Rposition.InnerText = b.Rposition.ToString(); SectorAngle.InnerText = b.SectorAngle.ToString(); selfRotate.InnerText = b.selfRotate.ToString();
+            LineTargetPoint.InnerText = b.LineTargetPoint.ToString("R"); MotionWay.InnerText = b.MotionWay.ToString(); RectangularID.InnerText = b.RectangularID.ToString();
+            Rposition.InnerText = b.Rposition.ToString("R"); SectorAngle.InnerText = b.SectorAngle.ToString(); selfRotate.InnerText = b.selfRotate.ToString();
             snakeInvokeTime.InnerText = b.snakeInvokeTime.ToString(); triangleStartTime.InnerText = b.triangleStartTime.ToString();
             XCoordinateSpeed.InnerText = b.XCoordinateSpeed.ToString(); Xspan.InnerText = b.Xspan.ToString(); Yspan.InnerText = b.Yspan.ToString();
             Propmotion.AppendChild(a); Propmotion.AppendChild(Above); Propmotion.AppendChild(bClass);
@@ -232,7 +232,7 @@ public class XMLTool : MonoBehaviour
                         monster.CriticalStrikeForce = Utils.toInt(Chirldnode.SelectSingleNode(Monster.g_CRITICALSTRIKEFORCE).InnerText.Trim());
                         monster.CritRate = Utils.toInt(Chirldnode.SelectSingleNode(Monster.g_CRITRATE).InnerText.Trim());
                         monster.localPosition = Utils.toVector3(Chirldnode.SelectSingleNode(Monster.g_LOCALPOSITION).InnerText.Trim());
-                        monster.AttackFrequency = Utils.toFloat(Chirldnode.SelectSingleNode(Monster.g_ATTACKFREQUENCY).InnerText.Trim());
+                        monster.localScale = Utils.toVector3(Chirldnode.SelectSingleNode(Monster.g_LOCALSCALE).InnerText.Trim());
                         XmlElement MonsterElement = (XmlElement)Chirldnode;
                         monster.Id = Utils.toInt(MonsterElement.GetAttribute(Monster.g_ID));
                         css.monster = monster;
@@ -306,9 +306,6 @@ public class XMLTool : MonoBehaviour
             XmlNodeList Chirldnodes = Censorship.ChildNodes;
             for (int i = 0; i < Chirldnodes.Count; i++)
             {
-                // A new object is created for each child, so each match added below is a separate
-                // instance.
-                PropIntroduceData propIntroduceData = new PropIntroduceData();
                 XmlNode Chirldnode = Chirldnodes[i];
                 if (Chirldnode.Name.Equals("prop"))
                 {
@@ -321,6 +318,9 @@ public class XMLTool : MonoBehaviour
                     {
                         if(commonName[j] == name)
                         {
+                            // A new object is created for each match, so each entry added below is
+                            // a separate instance.
+                            PropIntroduceData propIntroduceData = new PropIntroduceData();
                             propIntroduceData.Introduce = Chirldnode.SelectSingleNode("Introduce").InnerText.Trim();
                             propIntroduceData.level = Utils.toInt(Chirldnode.SelectSingleNode("Level").InnerText.Trim());
                             // Introduce, Level and name are child elements, while the matching key
@@ -351,20 +351,21 @@ public class XMLTool : MonoBehaviour
         XmlNodeList childNode = xmlDoc.DocumentElement.ChildNodes[id].ChildNodes;
 
         // Starts at 1 because child 0 of each censorship is the monster element that write emits
-        // first. The prop fields are read by position: 0 type, 1 name, 2 position, 3 localScale, 4
-        // and 5 worth and catch speed. Reordering the elements in the file shifts every field.
+        // first. The prop fields are read by position: 0 type (a PropType name), 1 name, 2 position,
+        // 3 localScale. Worth and catch speed are derived from the name and scale, as in
+        // ReadALLCensorshipXML. Reordering the elements in the file shifts every field.
         for (int i = 1; i < childNode.Count; i++)
         {
 
             Prop pro = new Prop();
             XmlNode per = childNode[i];
             pro.Id = Utils.toInt((per.Attributes["id"].Value));
-            pro.propType = GetPropType(per.ChildNodes[0].InnerText);
+            pro.propType = (PropType)System.Enum.Parse(typeof(PropType), per.ChildNodes[0].InnerText);
             pro.Name = per.ChildNodes[1].InnerText;
             pro.position = Utils.toVector3(per.ChildNodes[2].InnerText);
             pro.localScale = Utils.toVector3(per.ChildNodes[3].InnerText);
-            pro.worth = Utils.toFloat(per.ChildNodes[4].InnerText);
-            pro.catchSpeed = Utils.toFloat(per.ChildNodes[5].InnerText);
+            pro.worth = Utils.toFloat(GetWorth(pro.localScale, pro.Name));
+            pro.catchSpeed = Utils.toFloat(GetSpeed(pro.worth.ToString(), pro.Name));
 
             PropList.Add(pro);
         }
@@ -393,7 +394,7 @@ public class XMLTool : MonoBehaviour
         XmlNode Monster = xmlDoc.DocumentElement.ChildNodes[censorshipID].ChildNodes[0];     
         monster.Id = Utils.toInt(Monster.Attributes["id"].Value);
         monster.HP = Utils.toInt(Monster.ChildNodes[0].InnerText);
-        monster.AttackFrequency = Utils.toInt(Monster.ChildNodes[1].InnerText);
+        monster.AttackFrequency = Utils.toFloat(Monster.ChildNodes[1].InnerText);
         monster.Attack = Utils.toInt(Monster.ChildNodes[2].InnerText);
         monster.CritRate = Utils.toInt(Monster.ChildNodes[3].InnerText);
         monster.CriticalStrikeForce = Utils.toInt(Monster.ChildNodes[4].InnerText);
@@ -476,14 +477,14 @@ public class XMLTool : MonoBehaviour
         return propType;
     }
     /// <summary>
-    /// Returns the value kept in the worth field rather than a local. Any name that no branch
-    /// matches leaves the field unchanged, so the result is whatever the previous call produced (0
-    /// before any call, as set in Start). This covers Hepet, TreasureBox, unknown stone names, and
-    /// eggs whose scale or name misses. The result is a string that callers parse back with
-    /// Utils.toFloat.
+    /// Returns the value kept in the worth field rather than a local. The field starts each call
+    /// at 0, as Start sets it, so any name that no branch matches gives 0. This covers Hepet,
+    /// TreasureBox, unknown stone names, and eggs whose scale or name misses. The result is a
+    /// string that callers parse back with Utils.toFloat.
     /// </summary>
     private string GetWorth(Vector3 localScale, string name)
     {
+        worth = 0f;
         PropType propType = GetPropType(name);
         switch (propType)
         {
@@ -551,11 +552,12 @@ public class XMLTool : MonoBehaviour
     }
     /// <summary>
     /// The worth argument is not read; speed depends only on the name. Like GetWorth, this writes
-    /// the speed field, so unmatched stone names, Hepet and TreasureBox return the previous speed
-    /// (1.0 after Start).
+    /// the speed field, which starts each call at 1.0 as Start sets it, so unmatched stone names,
+    /// Hepet and TreasureBox return 1.0.
     /// </summary>
     private string GetSpeed(string worth, string name)
     {
+        speed = 1.0f;
         PropType propType = GetPropType(name);
         switch (propType)
         {

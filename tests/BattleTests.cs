@@ -197,4 +197,28 @@ public class BattleTests : GameTest {
 		Host.Run(6);
 		Assert.Null(Find("Dialog/NewPropDialog"));
 	}
+
+	[Fact]
+	public void TheLevelsMonsterIsReadWithItsScaleAndGetInstanceGivesTheScenesController() {
+		LoadLevel(0);
+		CensorshipController controller = Find("CensorshipController").GetComponent<CensorshipController>();
+		Assert.Equal(new Vector3(12, 12, 12), controller.Censorship.monster.localScale);
+		Assert.Equal(8, controller.Censorship.monster.AttackFrequency);
+		Assert.Same(controller, CensorshipController.getInstance());
+	}
+
+	// A paid revive after a catch: the caught egg stays gone; the stone and the bomb go a second after, as on every revive.
+	[Fact]
+	public void ARevivePutsBackOnlyThePropsStillInTheLevel() {
+		LoadLevel(0);
+		Host.Run(6);
+		CatchAndLand("common_8_0");
+		Find("UIPanel").GetComponent<UIController>().HurtBlood_Hero = -250;
+		Host.Run(1.5f);
+		GameObject.Find("AndroidSDKInterface").SendMessage("recMessageFromAndroid", "19,true");
+		Host.Run(1.5f);
+		Assert.Equal(AllUIManager.GameState.Gaming, AllUIManager.getInstance().CurrentGameState);
+		Assert.Equal(new[] { "common_10_1", "common_2_4", "common_8_5", "common_2_6" }, GameObject.Find("PropContainer").transform.Cast<Transform>().Select(t => t.name));
+		Assert.Equal(new[] { "common_10_1", "common_2_4", "common_8_5", "common_2_6" }, GlobalDataManager.curSceneProp.Select(p => p.Name + "_" + p.Id));
+	}
 }

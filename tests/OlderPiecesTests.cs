@@ -1,5 +1,6 @@
 // Jobs 32-34: the older battle pieces (A mode), the level layout export and the helper scripts.
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -103,8 +104,8 @@ public class OlderPiecesTests : GameTest {
 	public void ReadObjectWritesOnePropPerChildThatTheLevelReaderLoads() {
 		Program.BuildScene(@"""Main Camera"" tag=MainCamera Camera
 Level XMLTool
-  common_8 pos=1,2,0
-  buffer_7 pos=-3,0.5,0 PropMotionManager(MotionWay=nullmotion; Xspan=2)
+  common_8 pos=1.25,2,0
+  buffer_7 pos=-3,0.5,0 scale=0.75,0.75,0.75 PropMotionManager(MotionWay=nullmotion; Xspan=2; LineTargetPoint=4.25,1,0)
 ");
 		Host.Frame();
 		Host.Frame();
@@ -121,8 +122,10 @@ Level XMLTool
 		Assert.Equal(0, level.Id);
 		Assert.Equal(2, level.List.Count);
 		Assert.Equal(PropType.egg, level.List[0].propType);
-		Assert.Equal(new Vector3(1, 2, 0), level.List[0].position);
+		Assert.Equal(new Vector3(1.25f, 2, 0), level.List[0].position);
 		Assert.Equal(PropType.bomb, level.List[1].propType);
+		Assert.Equal(new Vector3(0.75f, 0.75f, 0.75f), level.List[1].localScale);
+		Assert.Equal(new Vector3(4.25f, 1, 0), level.List[1].propMotionClass.LineTargetPoint);
 		Assert.Equal(2, level.List[1].propMotionClass.Xspan);
 		Assert.Equal(PropMotionManager.motionWay.nullmotion, level.List[1].propMotionClass.MotionWay);
 	}
@@ -161,5 +164,22 @@ Widget
 		GlobalFunctionManager.SaveUserInfo(user);
 		Host.Frame();
 		Assert.Equal(coins + 500, GlobalDataManager.CurrentUser.CurrentUserCoin);
+	}
+
+	// GetPropList and GetMonster read a level of the shipped config.xml by position, as ReadALLCensorshipXML reads it by name.
+	[Fact]
+	public void GetPropListAndGetMonsterReadALevelAsTheLevelReaderDoes() {
+		XMLTool tool = XMLTool.getInstance();
+		tool.ReadALLCensorshipXML("config.xml");
+		System.Func<Prop, string> line = p => p.Id + " " + p.propType + " " + p.Name + " " + p.position + " " + p.localScale + " " + p.worth + " " + p.catchSpeed;
+		Assert.Equal(GlobalDataManager.censorshipList[1].List.Select(line), tool.GetPropList(1).Select(line));
+		Assert.Equal(7.9f, tool.GetMonster(1).AttackFrequency);
+	}
+
+	[Fact]
+	public void CheckPointMgtGivesTheComponentOfTheScene() {
+		Program.BuildScene("MainUI\nCheckPoint CheckPointMgt\n");
+		Host.Frame();
+		Assert.Same(Find("CheckPoint").GetComponent<CheckPointMgt>(), CheckPointMgt.getInstnce());
 	}
 }
