@@ -31,6 +31,7 @@ public class EggController : MonoBehaviour
     private Quaternion startRotation;
     private PlayerController player;
     private bool isCatchValuable;
+    private Prop catchProp;
 
     private bool move = true;
 
@@ -267,6 +268,7 @@ public class EggController : MonoBehaviour
                     // or they would pull the child away from the claw's position.
                     if (isPlayerCatch)
                     {
+                        catchProp = curprop;
                         if (GetComponent<PropMotionManager>() != null)
                             Destroy(GetComponent<PropMotionManager>());
 
@@ -434,9 +436,9 @@ public class EggController : MonoBehaviour
                     GlobalFunctionManager.AddAchievementDataToLocalString(adata);
                 }
 
-                // Achievement 3 fires on the flight where the pearl count reaches exactly 5; the
-                // count is not reset here, so later pearls do not fire it again.
-                if (player.curCensorshipCatchZZ == 5)
+                // Achievement 3 fires when the pearl that brings the count to exactly 5 lands; later
+                // landings, pearls or not, do not fire it again.
+                if (catchProp.propType == PropType.pearl && player.curCensorshipCatchZZ == 5)
                 {
                     tmpAchievementType = 3;
                     //完成第一个扯蛋霸主技能---存储到本地 并且弹窗显示信息
@@ -467,14 +469,14 @@ public class EggController : MonoBehaviour
         }
 
 
-        // curCatchProp must still be set here, so nothing may clear it between the catch and the
-        // end of the flight; bombs and poison shells clear it, but they never start this flight.
-        UIEffectManager.WorthValue = GlobalDataManager.curCatchProp.worth;
+        // The prop kept at this object's own catch: the claw may catch again during the flight,
+        // which changes or clears curCatchProp.
+        UIEffectManager.WorthValue = catchProp.worth;
         SendMessageToFishMove();
         // Scale drops to zero at once so the prop disappears on the frame it lands, before the
         // Destroy queued in SendMessageToFishMove takes effect.
         gameObject.transform.localScale = new Vector3(0, 0, 0);
-        GlobalDataManager.nestProp.Add(GlobalDataManager.curCatchProp);
+        GlobalDataManager.nestProp.Add(catchProp);
     }
 
     void SendMessageToFishMove()

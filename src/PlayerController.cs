@@ -310,9 +310,9 @@ public class PlayerController : MonoBehaviour
         {
             return;
         }
-        // The arm stretches toward negative local x. Using fixedDeltaTime inside Update makes the
-        // step per frame rather than per second: 0.03 × 0.02 × 20 × 1 gives 0.012 units a frame.
-        armBone.transform.localPosition -= new Vector3(0.03f, 0, 0) * Time.fixedDeltaTime * standardCatchSpeed * catchSpeedPercent;
+        // The arm stretches toward negative local x at 0.036 × 20 × 1 = 0.72 units a second at any
+        // frame rate, 0.012 units a frame at 60 fps.
+        armBone.transform.localPosition -= new Vector3(0.036f, 0, 0) * Time.deltaTime * standardCatchSpeed * catchSpeedPercent;
         tongAni.CrossFade("open");
     }
 
@@ -326,11 +326,11 @@ public class PlayerController : MonoBehaviour
         // different rate.
         if (hadCatch)
         {
-            arm.transform.localPosition += new Vector3(0.03f, 0, 0) * Time.fixedDeltaTime * standardCatchSpeed * slowSpeedPercent * catchSpeedPercent;
+            arm.transform.localPosition += new Vector3(0.036f, 0, 0) * Time.deltaTime * standardCatchSpeed * slowSpeedPercent * catchSpeedPercent;
         }
         else
         {
-            arm.transform.localPosition += new Vector3(0.03f, 0, 0) * Time.fixedDeltaTime * standardCatchSpeed * catchSpeedPercent;
+            arm.transform.localPosition += new Vector3(0.036f, 0, 0) * Time.deltaTime * standardCatchSpeed * catchSpeedPercent;
         }
         tongAni.CrossFade("clamp");
         // Retraction ends once x reaches startArmPosition.x. The bone is snapped back to its saved

@@ -221,4 +221,16 @@ public class BattleTests : GameTest {
 		Assert.Equal(new[] { "common_10_1", "common_2_4", "common_8_5", "common_2_6" }, GameObject.Find("PropContainer").transform.Cast<Transform>().Select(t => t.name));
 		Assert.Equal(new[] { "common_10_1", "common_2_4", "common_8_5", "common_2_6" }, GlobalDataManager.curSceneProp.Select(p => p.Name + "_" + p.Id));
 	}
+
+	[Fact]
+	public void TheFivePearlAchievementIsSavedOnlyWhenTheFifthPearlLands() {
+		LoadLevel(1);
+		Host.Run(6);
+		foreach (string prop in new[] { "common_8_0", "common_1_1", "common_2_2", "common_8_3", "common_1_4", "common_8_8", "common_1_9", "common_2_5", "common_1_6", "common_1_11" })
+			CatchByPlay(prop);
+		Assert.Equal(5, Player.curCensorshipCatchZZ);
+		Assert.Contains(GlobalFunctionManager.StringToAchievementDataList(PlayerPrefs.GetString(AchievementData.g_KeyName)), a => a.Id == 3 && a.Type == 1);
+		CatchByPlay("common_8_7");
+		Assert.Single(Host.Log, l => l.Contains("连续抓起5个珍珠"));
+	}
 }
