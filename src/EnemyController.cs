@@ -36,9 +36,8 @@ public class EnemyController : MonoBehaviour
 
         hashtable.Add("looptype", iTween.LoopType.loop);
 
-        // Multiplying by deltaTime fixes the speed from the first frame's time, so the enemy's
-        // pace depends on that frame rather than scaling each frame.
-        hashtable.Add("speed", moveSpeed * Time.deltaTime);
+        // iTween's speed is in units per second, so moveSpeed is passed as it is.
+        hashtable.Add("speed", moveSpeed);
 
         hashtable.Add("easeType", iTween.EaseType.linear);
 

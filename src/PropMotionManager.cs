@@ -150,9 +150,9 @@ public class PropMotionManager : MonoBehaviour {
                 break;
             case motionWay.Ellipse:
 
-                // Clamp the horizontal offset to [-a, a] so the ellipse equation stays defined.
-                // With a = 2 and the pivot 5 units away, the offset becomes 2.
-                float XSpan = R.x - transform.position.x;
+                // The prop's offset from the pivot, clamped to [-a, a] so the ellipse equation stays
+                // defined. With a = 2 and the prop 5 units right of the pivot, the offset becomes 2.
+                float XSpan = transform.position.x - R.x;
 
                 if (XSpan < -a)
                 {

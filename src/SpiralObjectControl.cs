@@ -20,7 +20,7 @@ public class SpiralObjectControl : MonoBehaviour {
     {
 
         transform.position = new Vector3(transform.position.x + 0.1f, transform.position.y, transform.position.z);
-        transform.RotateAround(Vector3.forward, 2f);
+        transform.RotateAround(Vector3.forward, 2f * Mathf.Deg2Rad);
 
 
     }

@@ -233,4 +233,17 @@ public class BattleTests : GameTest {
 		CatchByPlay("common_8_7");
 		Assert.Single(Host.Log, l => l.Contains("连续抓起5个珍珠"));
 	}
+
+	[Fact]
+	public void AnEllipsePropStartsOnItsOwnSideOfThePivot() {
+		Program.BuildScene(@"""Main Camera"" tag=MainCamera Camera
+Props
+  Pivot pos=3,2,0
+  Egg pos=2,2,0 PropMotionManager(MotionWay=Ellipse; a=2; b=1; CircleR_GB=@Pivot)
+");
+		Host.Frame();
+		Vector3 at = Find("Props/Egg").transform.position;
+		Assert.Equal(2, at.x, 3);
+		Assert.Equal(2 + Mathf.Sqrt(0.75f), at.y, 3);
+	}
 }

@@ -182,4 +182,18 @@ Widget
 		Host.Frame();
 		Assert.Same(Find("CheckPoint").GetComponent<CheckPointMgt>(), CheckPointMgt.getInstnce());
 	}
+
+	[Fact]
+	public void TheSpiralTurnsTwoDegreesATickAndTheEnemyWalksItsPathAtItsSpeed() {
+		Program.BuildScene(@"Helpers
+  Spiral SpiralObjectControl
+  Path iTweenPath(pathName=enemy; nodes=0,0,0,20,0,0)
+  Enemy EnemyController(targetiTween=@Path:iTweenPath; moveSpeed=2)
+");
+		Host.Run(1);
+		Transform spiral = Find("Helpers/Spiral").transform;
+		// 0.1 units and 2 degrees each physics step.
+		Assert.Equal(spiral.position.x * 20, spiral.eulerAngles.z, 1);
+		Assert.Equal(2, Find("Helpers/Enemy").transform.position.x, 0);
+	}
 }

@@ -98,7 +98,8 @@ namespace UnityEngine {
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void RotateAround(Vector3 axis, float angle) { Rotate(axis, angle, Space.World); }
+		// Unity's obsolete overload: the angle is in radians, about a world axis through the object.
+		public void RotateAround(Vector3 axis, float angle) { Rotate(axis, angle * Mathf.Rad2Deg, Space.World); }
 		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 target) { if (target != position) rotation = Quaternion.LookRotation(target - position); }
