@@ -281,7 +281,7 @@ public class EggController : MonoBehaviour
                     }
                     // The prop is taken out of the scene list even when it is not flown home, so a
                     // poison shell, which returns earlier, stays in the list and can be hit again.
-                    GlobalDataManager.curSceneProp.RemoveAt(i);
+                    GlobalDataManager.curSceneProp.Remove(curprop);
 
                     break;
                 }
@@ -319,7 +319,8 @@ public class EggController : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Every child of the prop container within the given distance is destroyed; a distance of
+    /// Every child of the prop container within the given distance is destroyed and taken out of
+    /// the scene list, so a revive does not bring it back; a distance of
     /// exactly 0 is skipped so the bomb object itself is spared. With a bomb worth 5, anything
     /// closer than 5 units goes.
     /// </summary>
@@ -333,6 +334,7 @@ public class EggController : MonoBehaviour
             if (curdis < distance && curdis != 0)
             {
                 // 销毁 爆炸范围内的道具
+                GlobalDataManager.curSceneProp.RemoveAll(p => (p.Name + "_" + p.Id) == tmp.GetChild(i).name);
                 Destroy(tmp.GetChild(i).gameObject);
             }
         }

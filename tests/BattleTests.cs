@@ -116,6 +116,8 @@ public class BattleTests : GameTest {
 		Assert.Null(GlobalDataManager.curCatchProp);
 		Assert.NotNull(Find("prop_bomb(Clone)"));
 		foreach (GameObject g in props) Assert.Equal(near.Contains(g), g == null);
+		// What the blast took leaves the level's list too, so a revive does not put it back.
+		Assert.Equal(props.Where(g => g != null).Select(g => g.name), GlobalDataManager.curSceneProp.Select(p => p.Name + "_" + p.Id));
 		Host.Run(3);
 		GameObject shell = Prop("common_2_4");
 		Shoot();
