@@ -231,7 +231,7 @@ public class AHeroControl : MonoBehaviour
     {
         transform.localPosition = new Vector3(0, 0, 10f);
         // heroIsAttack is still set here only when a new attack began during the final turn, so
-        // the walk goes on.
+        // the walk goes on and the flag stays set for it.
         if (heroIsAttack)
         {
             playAnimation(aniHeroState.walk, WrapMode.Loop);
@@ -239,10 +239,10 @@ public class AHeroControl : MonoBehaviour
         else
         {
             playAnimation(aniHeroState.stand, WrapMode.Loop);
+            heroIsAttack = false;
         }
 
         isOrginalPos = true;
-        heroIsAttack = false;
         Debug.Log("finish heroMove");
     }
 

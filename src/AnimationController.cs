@@ -278,12 +278,11 @@ public class AnimationController : MonoBehaviour
     }
 
     /// <summary>
-    /// The speed is set on this component's own gameObject, not on obj, so obj keeps whatever speed
-    /// it had before.
+    /// The speed is set on obj, the object whose clip is played.
     /// </summary>
     private void PlayAnimation(GameObject obj,string name,PlayType playType,float length)
     {
-        SetPlaySpeed(gameObject);
+        SetPlaySpeed(obj);
         switch (playType)
         {
             case PlayType.crossFade:

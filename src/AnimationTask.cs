@@ -26,8 +26,8 @@ using UnityEngine;
         
         public List<EventDelegate> onFinish = new List<EventDelegate>();
         /// <summary>
-        /// This constructor creates no task, so Running, Paused, Start and Begin throw unless task
-        /// is assigned later.
+        /// This constructor creates no task, so Running, Paused and Start throw, and Begin does
+        /// nothing, unless task is assigned later.
         /// </summary>
         public AnimationTask(IEnumerator handler, bool isDone, AnimatorState state, RoleType type, string name)      
         {
@@ -67,7 +67,7 @@ using UnityEngine;
         }         
 
         /// <summary>
-        /// Begin is called here without creating a task, so this constructor throws.
+        /// Begin is called here without creating a task, so it starts nothing.
         /// </summary>
         public AnimationTask(AnimatorState state,RoleType roleType,string name, GameObject obj)      
         {                   
@@ -146,6 +146,9 @@ using UnityEngine;
 
         public void Begin()
         {
-            task.Start();
+            if (task != null)
+            {
+                task.Start();
+            }
         }
     }

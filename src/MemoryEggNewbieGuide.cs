@@ -55,7 +55,7 @@ public class MemoryEggNewbieGuide : MonoBehaviour {
 	public GameObject Step3;
 
 	/// <summary>
-	/// Runs once. It caches the tip labels, their starting colour and the finger's parent depth,
+	/// Runs once. It caches the tip labels, their starting colours and the finger's parent depth,
 	/// and starts the looping bob of jt.
 	/// </summary>
 	void Start () {
@@ -75,12 +75,14 @@ public class MemoryEggNewbieGuide : MonoBehaviour {
 
 		TipsLabel = this.transform.FindChild("AllLabel/Tips1").GetComponent<UILabel>();
 		TipsLabel2 = this.transform.FindChild("AllLabel/Tips2").GetComponent<UILabel>();
+		ShowCountLabel = this.transform.FindChild("AllLabel/ShowCount").GetComponent<UILabel>();
 
 		z = fingerObj.transform.parent.position.z;
 
-		// aColor and aColor2 keep the label's original colour, so ClickNext and ClickP can restore
+		// aColor and aColor2 keep each label's original colour, so ClickNext and ClickP can restore
 		// the label that stops flashing.
-		aColor = aColor2 = TipsLabel2.GetComponent<UIWidget>().color;
+		aColor = TipsLabel.GetComponent<UIWidget>().color;
+		aColor2 = TipsLabel2.GetComponent<UIWidget>().color;
 
 		iTween.MoveTo (jt, GetHashTableByType (0.5f, new Vector3 (jt.transform.position.x, jt.transform.position.y + 0.05f, jt.transform.position.z)));
 	}

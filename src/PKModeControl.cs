@@ -245,6 +245,7 @@ public class PKModeControl : MonoBehaviour
                 if (heroProgressBar.value == 0)
                 {
 					canAdd=false;
+					canMinus=false;
 					hideOther();
 					iTween.ScaleFrom(this.transform.FindChild("PKMode/AllLabel/Calcute").gameObject,new Vector3(1.5f,1.5f,1.5f),1.0f);
 					this.transform.FindChild("PKMode/AllLabel/Calcute/fail").gameObject.SetActive(true);

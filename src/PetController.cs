@@ -250,7 +250,8 @@ public class PetController : MonoBehaviour
         egg.parent = null;
         magicEggObject.transform.FindChild("MagicGuangXiao").gameObject.SetActive(true);
         plate.SetActive(false);//盘子留在原地，炮弹继续飞往battle
-        Vector3 v = Camera.main.ScreenToWorldPoint(PlayerBattle.transform.position);
+        // The bar is a UI widget: its screen point under the UI camera, taken back into the scene.
+        Vector3 v = Camera.main.ScreenToWorldPoint(UICamera.mainCamera.WorldToScreenPoint(PlayerBattle.transform.position));
         //计算路径，直接飞往battle，会往下面一点偏移
         float x = magicEggObject.transform.position.x - 2;
         float y = magicEggObject.transform.position.y - 2;

@@ -80,15 +80,15 @@ public class RebornInterfaceControl : MonoBehaviour {
 			uiManager.InterfaceSlideIn(rebornInterface, string.Empty, true, null);
 		}
 		else if (isShow == false && rebornInterface.activeSelf == true) {
-			// Re-enables Close, which RebornSuccess disabled, so the next time the prompt opens it
-			// can be closed.
-			closeButton.isEnabled = true;
 			uiManager.InterfaceSlideOut(rebornInterface, "SlideOutReady", false, this.gameObject);
 		}
 	}
 	
 	private void SlideOutReady () {
 		rebornInterface.SetActive (false);
+		// Re-enables Close, which RebornSuccess disabled, once the slide is over, so the next time
+		// the prompt opens it can be closed.
+		closeButton.isEnabled = true;
 		// Uses localPosition, unlike the other panels which reset world position.
 		rebornInterface.transform.localPosition = new Vector3 (0f, 0f, 0f);
 	}

@@ -29,6 +29,7 @@ public class TheLatticeNewbieGuide : MonoBehaviour {
 	private float baseTimeSpan = 2f;
 
 	private Vector3 oldPosition = new Vector3(0 , 0 , 0);
+	private Vector3 oldZy1, oldZy2;
 
 	// Use this for initialization
 	void Start () {
@@ -36,8 +37,8 @@ public class TheLatticeNewbieGuide : MonoBehaviour {
 		heroObj.GetComponent <Animation>().wrapMode = WrapMode.Loop;
 
 		step = 1;
-		// oldPosition and oldfi are kept so that each loop can put the hero and finger back before
-		// the pointer animations start again.
+		// oldPosition, oldfi and the rings' start points are kept so that each loop can put the hero,
+		// finger and rings back before the pointer animations start again.
 		oldPosition = heroObj.transform.position;
 
 		TipsLabel = transform.parent.FindChild("AllLabel/Tips").GetComponent <UILabel>();
@@ -46,6 +47,8 @@ public class TheLatticeNewbieGuide : MonoBehaviour {
 		// against the UI.
 		z = (fingerObj.transform.parent).position.z;
 		oldfi = fingerObj.transform.localPosition;
+		oldZy1 = zy1.transform.position;
+		oldZy2 = zy2.transform.position;
 	}
 
 	private float labelFlashTime = 0.5f;
@@ -87,7 +90,7 @@ public class TheLatticeNewbieGuide : MonoBehaviour {
 					wrong.SetActive(false);
 					fingerObj.transform.parent.gameObject.SetActive(false);
 					// The pingpong tweens started in steps 1 and 3 are never stopped; each loop
-					// adds new ones on the same objects.
+					// asks for them again from the same start points.
 					EffectHelper.stop(fingerObj);
 				}
 				break;
@@ -98,6 +101,7 @@ public class TheLatticeNewbieGuide : MonoBehaviour {
 
 				heroObj.transform.position = oldPosition;
 				zy1.SetActive(true);
+				zy1.transform.position = oldZy1;
 				fingerObj.transform.parent.gameObject.SetActive(true);
 				fingerObj.transform.parent.position = new Vector3((firstStep.transform.position.x) + 0.35f , (firstStep.transform.position.y) - 0.1f , z);
 				fingerObj.transform.localPosition = oldfi;
@@ -129,6 +133,7 @@ public class TheLatticeNewbieGuide : MonoBehaviour {
 				
 				heroObj.transform.position = oldPosition;
 				zy2.SetActive(true);
+				zy2.transform.position = oldZy2;
 				fingerObj.transform.parent.gameObject.SetActive(true);
 				fingerObj.transform.parent.position = new Vector3((SecondStep.transform.position.x) + 0.35f , (SecondStep.transform.position.y) - 0.1f , z);
 				fingerObj.transform.localPosition = oldfi;

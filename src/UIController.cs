@@ -341,7 +341,7 @@ public class UIController : MonoBehaviour
 				// Victory is checked every frame before animating. It freezes play through the
 				// global pause.
 				if (currentEnemyBlood <= 0) {
-						currentHeroBlood = 0;					
+						currentEnemyBlood = 0;					
 						enemyBlood.fillAmount = 0;
 						uiManager.CurrentGameState = AllUIManager.GameState.Victory;
 						GlobalDataManager.g_isPause = true;

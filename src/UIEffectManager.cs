@@ -56,6 +56,8 @@ public class UIEffectManager : MonoBehaviour
 								}
 								trans = transform.FindChild (ComboEffectName [LastIndex]);
 								trans.localScale = max;
+								// A new praise gets its full 2 seconds.
+								ShowTimeSpan = 2f;
 								PlayMusic (ComboCount);
 						}
 						ShakeByComboCount ();
@@ -234,7 +236,7 @@ public class UIEffectManager : MonoBehaviour
 				hash.Add ("easeType", iTween.EaseType.linear);
 				hash.Add ("amount", targetVector);
 				hash.Add ("loopType", iTween.LoopType.none);
-				hash.Add ("speed", time);
+				hash.Add ("time", time);
 				return hash;
 		}
 

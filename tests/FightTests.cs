@@ -56,7 +56,11 @@ public class FightTests : GameTest {
 			GlobalDataManager.CurrentUser.CurrentHero.CritRate = 1;
 		});
 		Catch("common_8_0");
-		RunUntil(() => UI.heroPower.fillAmount > 0, 10);
+		// The pet's egg flies to the power bar where the screen shows it.
+		Vector3 egg = Vector3.zero;
+		RunUntil(() => { GameObject e = Find("MagicEgg"); if (e != null) egg = e.transform.position; return UI.heroPower.fillAmount > 0; }, 10);
+		Vector3 bar = UICamera.mainCamera.WorldToScreenPoint(Find("BottomLeftAnchor/nlkLeftSprite").transform.position), landed = Camera.main.WorldToScreenPoint(egg);
+		Assert.InRange(new Vector2(landed.x - bar.x, landed.y - bar.y).magnitude, 0, 60);
 		Assert.Equal(50f / 1141, UI.heroPower.fillAmount, 4);
 		RunUntil(() => Hero.CurrentHeroState == PKHeroControl.HeroState.Attack, 5);
 		Assert.Equal(0, UI.heroPower.fillAmount);
@@ -139,7 +143,11 @@ public class FightTests : GameTest {
 		Assert.Equal(0, UI.CurrentHeroBlood);
 		Assert.True(Shown("RebornInterface/RebornInterface"));
 		GameObject.Find("AndroidSDKInterface").SendMessage("recMessageFromAndroid", "19,true");
-		Host.Run(1.5f);
+		// Close does nothing while the prompt slides out.
+		Host.Run(0.2f);
+		Host.Click("RebornInterface/CloseButton");
+		Host.Run(1.3f);
+		Assert.False(Shown("FailureInterface/FailureInterface"));
 		Assert.Equal(AllUIManager.GameState.Gaming, State);
 		Assert.Equal(200, UI.CurrentHeroBlood);
 		Assert.Equal("200", Text("BottomLeftAnchor/HeroBloodLabel"));

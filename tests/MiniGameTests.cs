@@ -168,6 +168,9 @@ public class MiniGameTests : GameTest {
 	[Fact]
 	public void MemoryEggTheShownOrderRecalledWins() {
 		Open(2);
+		// The guide counts the eggs its hero hands over.
+		Host.Run(1.5f);
+		Assert.Equal("1", Find("NewbieGuide/AllLabel/ShowCount").GetComponent<UILabel>().text);
 		MemoryEggSelEggControl sel = ShowEggs();
 		Assert.Equal(5, sel.AllEggList.Count);
 		Host.Click("SelectEgg/" + Colours[sel.AllEggList[0] % 5 + 1]);

@@ -63,6 +63,26 @@ public class OlderPiecesTests : GameTest {
 	}
 
 	[Fact]
+	public void AModeEggDuringTheHerosLastTurnHomeStartsAnAttackThatHitsOnContact() {
+		Program.BuildScene(ABattle);
+		Host.Frame();
+		Egg(30);
+		GameObject hero = Find("Battle/Hero");
+		// After the first attack the hero walks home and turns round there.
+		Host.Run(3.2f);
+		for (int i = 0; i < 600 && !(hero.GetComponent<iTween>() != null && Mathf.Abs(hero.transform.position.x) < 0.01f); i++) Host.Frame();
+		Egg(40);
+		// The turn ends, then the hero walks out again and meets the monster on the way.
+		Host.Run(1.3f);
+		Assert.InRange(hero.transform.position.x, 1, 6);
+		Touch("Battle/Hero/Body", "Battle/Monster/Body");
+		Host.Run(0.5f);
+		Assert.Equal(1000, Ui.CurrentHeroBlood);
+		Assert.Equal(1930, Ui.CurrentEnemyBlood);
+		Assert.Equal("-40", LastHitLabel());
+	}
+
+	[Fact]
 	public void AModeMonsterHitLowersTheHeroBloodAndTheMonsterWalksHome() {
 		Program.BuildScene(ABattle);
 		// The attack bar fills in 2 s of physics steps, then the monster walks for 1 s.
