@@ -1,4 +1,4 @@
-// Jobs 9-10: the achievement list and the skill upgrade, opened from the mode-selection menu.
+// The achievement list and the skill upgrade, opened from the mode-selection menu.
 using UnityEngine;
 using Xunit;
 

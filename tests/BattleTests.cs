@@ -1,4 +1,4 @@
-// Jobs 18, 19, 25: the battle level's setup, catching with the claw and the new-prop hint.
+// The battle level's setup, catching with the claw and the new-prop hint.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 20-24: the fight, the bonus stage, pause, victory, failure and revive.
+// The fight, the bonus stage, pause, victory, failure and revive.
 using System;
 using System.Collections.Generic;
 using System.Linq;

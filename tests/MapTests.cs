@@ -1,4 +1,4 @@
-// Jobs 16-17: the level map (MapPathControl, MapCameraControl, UIMCNrebieControl) and the level window
+// The level map (MapPathControl, MapCameraControl, UIMCNrebieControl) and the level window
 // (SelCensorshipWindowControl); DragCamera with its Dragger.
 using System.Linq;
 using UnityEngine;

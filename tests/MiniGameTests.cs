@@ -1,4 +1,4 @@
-// Jobs 27-31: the gift fish and the four mini-games it opens, each handing its result back to the battle.
+// The gift fish and the four mini-games it opens, each handing its result back to the battle.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

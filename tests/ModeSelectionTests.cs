@@ -1,4 +1,4 @@
-// Jobs 7-8: the mode-selection hub (doors, tip, newbie guide) and its menu (coins, Return).
+// The mode-selection hub (doors, tip, newbie guide) and its menu (coins, Return).
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Jobs 32-34: the older battle pieces (A mode), the level layout export and the helper scripts.
+// The older battle pieces (A mode), the level layout export and the helper scripts.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 4-6: the settings panel, the quit dialog, ConfirmExit and ErrorInfoPop, label fonts and a counting number label.
+// The settings panel, the quit dialog, ConfirmExit and ErrorInfoPop, label fonts and a counting number label.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 13-15: the carnival gift, the shops with ChinaMobileMM's billing, and the energy bar.
+// The carnival gift, the shops with ChinaMobileMM's billing, and the energy bar.
 using System;
 using UnityEngine;
 using Xunit;

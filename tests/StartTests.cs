@@ -1,4 +1,4 @@
-// Jobs 1-3: the program's start, the story, the start screen and the daily sign-in.
+// The program's start, the story, the start screen and the daily sign-in.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Job 26: the battle tutorial (UICensorshipNewbieControl on Prefabs/NewbieGuide/TutoriaPanel) and
+// The battle tutorial (UICensorshipNewbieControl on Prefabs/NewbieGuide/TutoriaPanel) and
 // the battle intro lines (TheTutorialInBattleScene on the same view).
 using System.Collections.Generic;
 using System.Linq;

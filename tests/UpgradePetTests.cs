@@ -1,4 +1,4 @@
-// Jobs 11-12: the player and hero upgrade screen (UpdateInterface) and the pet screen (PetSelectInterface).
+// The player and hero upgrade screen (UpdateInterface) and the pet screen (PetSelectInterface).
 using UnityEngine;
 using Xunit;
 
