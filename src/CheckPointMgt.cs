@@ -31,8 +31,8 @@ public class CheckPointMgt : MonoBehaviour
     {
         instance = this;
         // With no saved value, the default is 0, and the checkpoint defaults to an empty string.
-        coin = int.Parse(PlayerPrefs.GetInt("coin", 0).ToString());
-        integral = int.Parse(PlayerPrefs.GetInt("integral", 0).ToString());
+        coin = PlayerPrefs.GetInt("coin", 0);
+        integral = PlayerPrefs.GetInt("integral", 0);
         checkpoint = PlayerPrefs.GetString("checkpoint", string.Empty);
 
         // 如果为空

@@ -52,7 +52,7 @@ public class MapCameraControl : MonoBehaviour
 
 		trCamera = transform;
 
-		gbMap = GameObject.Find ("Map").gameObject;
+		gbMap = GameObject.Find ("Map");
         Bounds bounds = gbMap.GetComponent<MeshFilter>().mesh.bounds;
         // Extents come from the mesh's max corner times scale, mirrored about the origin. The
         // map's x and z become the camera's x and y, so bounds.max.x=5 with scale.x=200 spans

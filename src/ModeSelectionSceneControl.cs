@@ -98,7 +98,7 @@ public class ModeSelectionSceneControl : MonoBehaviour
     {
         CurrentState = State.Stand;
 
-        GameObject mapObject = GameObject.Find("BackGround").gameObject;
+        GameObject mapObject = GameObject.Find("BackGround");
         Bounds bounds = mapObject.GetComponent<MeshFilter>().mesh.bounds;
 
         // The background is assumed centred on its origin: the left edge is the negated max bound.

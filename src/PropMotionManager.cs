@@ -110,7 +110,7 @@ public class PropMotionManager : MonoBehaviour {
             for (int k = 0; k < transform.parent.childCount; k++)
             {
                 vc = new Vector3(vc.x, vc.y, transform.position.z);
-                string curName = transform.parent.GetChild(k).name.ToString();
+                string curName = transform.parent.GetChild(k).name;
                 // Every sibling name must contain an underscore; without one LastIndexOf returns
                 // -1 and Substring throws.
                 string curPrefabName = curName.Substring(0, curName.LastIndexOf('_'));

@@ -114,36 +114,36 @@ public class SkillUpdateControl : MonoBehaviour {
 			updateEffect = skillInterface.transform.FindChild("Effect").gameObject;
 			updateEffect.SetActive (false);
 
-			skillTog_1 = transform.FindChild ("SkillInterface/Toggle_1").gameObject.GetComponent<UIToggle> () as UIToggle;
-			skillTog_2 = transform.FindChild ("SkillInterface/Toggle_2").gameObject.GetComponent<UIToggle> () as UIToggle;
-			skillTog_3 = transform.FindChild ("SkillInterface/Toggle_3").gameObject.GetComponent<UIToggle> () as UIToggle;
+			skillTog_1 = transform.FindChild ("SkillInterface/Toggle_1").gameObject.GetComponent<UIToggle> ();
+			skillTog_2 = transform.FindChild ("SkillInterface/Toggle_2").gameObject.GetComponent<UIToggle> ();
+			skillTog_3 = transform.FindChild ("SkillInterface/Toggle_3").gameObject.GetComponent<UIToggle> ();
 
-			levelLabel_1 = skillTog_1.transform.FindChild("LevelLabel").gameObject.GetComponent<UILabel> () as UILabel;
-			levelLabel_2 = skillTog_2.transform.FindChild("LevelLabel").GetComponent<UILabel>() as UILabel;
-			levelLabel_3 = skillTog_3.transform.FindChild("LevelLabel").GetComponent<UILabel>() as UILabel;
+			levelLabel_1 = skillTog_1.transform.FindChild("LevelLabel").gameObject.GetComponent<UILabel> ();
+			levelLabel_2 = skillTog_2.transform.FindChild("LevelLabel").GetComponent<UILabel>();
+			levelLabel_3 = skillTog_3.transform.FindChild("LevelLabel").GetComponent<UILabel>();
 
-			attackLabel_Current = skillInterface.transform.FindChild ("SkillInfoSprite/CurrentLevel/AttackLabel").gameObject.GetComponent<UILabel> () as UILabel;
-			coolingLabel_Current = skillInterface.transform.FindChild ("SkillInfoSprite/CurrentLevel/CoolingLabel").gameObject.GetComponent<UILabel> () as UILabel;
-			describingLabel_Current = skillInterface.transform.FindChild ("SkillInfoSprite/CurrentLevel/DescribingLabel").gameObject.GetComponent<UILabel>() as UILabel;
+			attackLabel_Current = skillInterface.transform.FindChild ("SkillInfoSprite/CurrentLevel/AttackLabel").gameObject.GetComponent<UILabel> ();
+			coolingLabel_Current = skillInterface.transform.FindChild ("SkillInfoSprite/CurrentLevel/CoolingLabel").gameObject.GetComponent<UILabel> ();
+			describingLabel_Current = skillInterface.transform.FindChild ("SkillInfoSprite/CurrentLevel/DescribingLabel").gameObject.GetComponent<UILabel>();
 
-			attackLabel_Next = skillInterface.transform.FindChild ("SkillInfoSprite/NextLevel/AttackLabel").gameObject.GetComponent<UILabel> () as UILabel;
-			coolingLabel_Next = skillInterface.transform.FindChild ("SkillInfoSprite/NextLevel/CoolingLabel").gameObject.GetComponent<UILabel> () as UILabel;
-			levelLabel_Next = skillInterface.transform.FindChild ("SkillInfoSprite/NextLevel/LevelLabel").gameObject.GetComponent<UILabel> () as UILabel;
-			describingLabel_Next = skillInterface.transform.FindChild ("SkillInfoSprite/NextLevel/DescribingLabel").gameObject.GetComponent<UILabel> () as UILabel;
+			attackLabel_Next = skillInterface.transform.FindChild ("SkillInfoSprite/NextLevel/AttackLabel").gameObject.GetComponent<UILabel> ();
+			coolingLabel_Next = skillInterface.transform.FindChild ("SkillInfoSprite/NextLevel/CoolingLabel").gameObject.GetComponent<UILabel> ();
+			levelLabel_Next = skillInterface.transform.FindChild ("SkillInfoSprite/NextLevel/LevelLabel").gameObject.GetComponent<UILabel> ();
+			describingLabel_Next = skillInterface.transform.FindChild ("SkillInfoSprite/NextLevel/DescribingLabel").gameObject.GetComponent<UILabel> ();
 
-			updateButton = transform.FindChild("SkillInterface/UpdateButton").gameObject.GetComponent<UIImageButton>() as UIImageButton ;
+			updateButton = transform.FindChild("SkillInterface/UpdateButton").gameObject.GetComponent<UIImageButton>();
 
-			valueLabel = updateButton.gameObject.transform.FindChild("ValueLabel").gameObject.GetComponent<UILabel> () as UILabel;
+			valueLabel = updateButton.gameObject.transform.FindChild("ValueLabel").gameObject.GetComponent<UILabel> ();
 
 			coinSprite = updateButton.gameObject.transform.FindChild ("CoinSprite").gameObject;
 			sprite=updateButton.gameObject.transform.FindChild("Sprite").gameObject;
 
-			identifyLabel_1 =skillInterface.transform.FindChild("SkillInfoSprite/IdentifyLabel_1").gameObject.GetComponent<UILabel>() as UILabel;
-			identifyLabel_2 =skillInterface.transform.FindChild("SkillInfoSprite/IdentifyLabel_2").gameObject.GetComponent<UILabel>() as UILabel;
+			identifyLabel_1 =skillInterface.transform.FindChild("SkillInfoSprite/IdentifyLabel_1").gameObject.GetComponent<UILabel>();
+			identifyLabel_2 =skillInterface.transform.FindChild("SkillInfoSprite/IdentifyLabel_2").gameObject.GetComponent<UILabel>();
 
 			skillPics=skillInterface.transform.FindChild("SkillInfoSprite/SkillPicSprite").gameObject;
 
-			closeButton = transform.FindChild ("SkillInterface/CloseButton").GetComponent<UIImageButton> () as UIImageButton;
+			closeButton = transform.FindChild ("SkillInterface/CloseButton").GetComponent<UIImageButton> ();
 			UIEventListener.Get (skillTog_1.gameObject).onClick = SwitchSkill;
 			UIEventListener.Get (skillTog_2.gameObject).onClick = SwitchSkill;
 			UIEventListener.Get (skillTog_3.gameObject).onClick = SwitchSkill;
@@ -612,7 +612,7 @@ public class SkillUpdateControl : MonoBehaviour {
 				}
 			}
 			
-			BuyCoinInterfaceControl control = buyCoinInterface.transform.GetComponent<BuyCoinInterfaceControl> () as BuyCoinInterfaceControl;
+			BuyCoinInterfaceControl control = buyCoinInterface.transform.GetComponent<BuyCoinInterfaceControl> ();
 			control.ISShow = true;
 
 		}

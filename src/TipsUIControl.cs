@@ -61,7 +61,7 @@ public class TipsUIControl : MonoBehaviour {
 	{
 		tipPanel = transform.FindChild("TipPanel").gameObject;
 		tipPanel.SetActive(false);
-		tipsLabel = transform.FindChild("TipPanel/TipsLabel").GetComponent<UILabel>() as UILabel;
+		tipsLabel = transform.FindChild("TipPanel/TipsLabel").GetComponent<UILabel>();
 		oldScale = tipPanel.transform.localScale;
 		backGroudSprite = transform.FindChild ("TipPanel/Sprite").gameObject;
 		oldScale_Sprite = backGroudSprite.transform.localScale;

@@ -184,7 +184,7 @@ public class VictoryInterfaceControl : MonoBehaviour
 
         // Reward scales with stars and with gNormalCurCensorshipId, not gCurCensorshipId. Example:
         // 3 stars on normal id 4 gives 20 * 3 * 5 = 300 coins.
-        currentCoins = (int)(20 * starNumber * (GlobalDataManager.gNormalCurCensorshipId + 1));
+        currentCoins = 20 * starNumber * (GlobalDataManager.gNormalCurCensorshipId + 1);
         GlobalDataManager.CurrentUser.CurrentUserCoin += currentCoins;
 
         GlobalFunctionManager.SaveUserInfo(GlobalDataManager.CurrentUser);
@@ -197,7 +197,7 @@ public class VictoryInterfaceControl : MonoBehaviour
         // current + 1 and the next stage gets Id = current + 2.
         for(int i = 0 ; i < GlobalDataManager.CPassData.Count; i++)
         {
-            passData = (CensorshipPassData)GlobalDataManager.CPassData[i];
+            passData = GlobalDataManager.CPassData[i];
             if(passData.Id == GlobalDataManager.gCurCensorshipId + 1)
             {
                 // A new entry is added only while its id stays at or below 32 and only when this

@@ -156,7 +156,7 @@ public class XMLTool : MonoBehaviour
             if (b.CircleR_GB != null)
             {
 
-                CircleR_GB.InnerText = b.CircleR_GB.name.ToString() + "=" + b.CircleR_GB.transform.position.ToString("R");
+                CircleR_GB.InnerText = b.CircleR_GB.name + "=" + b.CircleR_GB.transform.position.ToString("R");
             }
             else
             {
@@ -264,7 +264,7 @@ public class XMLTool : MonoBehaviour
                     Prop.propMotionClass.LineTargetPoint = Utils.toVector3(PropmotionNode.SelectSingleNode(PropMotionClass.LINE_TARGET_POINT).InnerText.Trim());
                     Prop.propMotionClass.MotionWay = Utils.toMotion(PropmotionNode.SelectSingleNode(PropMotionClass.MOTION_WAY).InnerText.Trim());
                     Prop.propMotionClass.RectangularID = Utils.toInt(PropmotionNode.SelectSingleNode(PropMotionClass.RECTANGULAR_ID).InnerText.Trim());
-                    Prop.propMotionClass.Rposition = (Vector2)Utils.toVector2(PropmotionNode.SelectSingleNode(PropMotionClass.R_POSITION).InnerText.Trim());
+                    Prop.propMotionClass.Rposition = Utils.toVector2(PropmotionNode.SelectSingleNode(PropMotionClass.R_POSITION).InnerText.Trim());
                     Prop.propMotionClass.SectorAngle = Utils.toFloat(PropmotionNode.SelectSingleNode(PropMotionClass.SECTOR_ANGLE).InnerText.Trim());
                     Prop.propMotionClass.selfRotate = Utils.toBool(PropmotionNode.SelectSingleNode(PropMotionClass.SELF_ROTATE).InnerText.Trim());
                     Prop.propMotionClass.snakeInvokeTime = Utils.toFloat(PropmotionNode.SelectSingleNode(PropMotionClass.SNAKE_INVOKE_TIME).InnerText.Trim());
