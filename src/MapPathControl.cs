@@ -124,8 +124,8 @@ public class MapPathControl : MonoBehaviour
                     GlobalDataManager.CPassData = GlobalFunctionManager.StringToCensorshipPassDataList(tempStr);
                 }
             }
-            // -1 keeps the screen from dimming while the map is open.
-            Screen.sleepTimeout = -1;
+            // NeverSleep keeps the screen from dimming while the map is open.
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
             string playerPrefab = "player_Map_01";
             switch (GlobalDataManager.CurrentUser.CurrentPlayer.Name)

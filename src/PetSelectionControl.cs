@@ -222,7 +222,7 @@ public class PetSelectionControl : MonoBehaviour {
 		ani_Fish["stand"].speed = 1f;
 		// A level of 40 or more is treated as the cap here. At the cap the button shows the
 		// max-level text with no price.
-		if (myPet_01.CurrentLevel >= 40) {
+		if (myPet_01.CurrentLevel >= GlobalDataManager.petUpgradeMaxLv) {
 			ResetButton(button_02.gameObject,false,-1);
 		} else {
 			ResetButton(button_02.gameObject,true,GetNextLevelCoin(myPet_01));
@@ -245,7 +245,7 @@ public class PetSelectionControl : MonoBehaviour {
 			ani_Seal["stand"].speed = 0.25f;
 
 			lock_03.SetActive(false);
-			if (myPet_02.CurrentLevel >= 40) {
+			if (myPet_02.CurrentLevel >= GlobalDataManager.petUpgradeMaxLv) {
 				ResetButton(button_03.gameObject,false,-1);
 			} else {
 				ResetButton(button_03.gameObject,true,GetNextLevelCoin(myPet_02));
@@ -274,7 +274,7 @@ public class PetSelectionControl : MonoBehaviour {
 			ani_Parrot["stand"].speed=0.4f;
 
 			lock_04.SetActive(false);
-			if (myPet_03.CurrentLevel >= 40) {
+			if (myPet_03.CurrentLevel >= GlobalDataManager.petUpgradeMaxLv) {
 				ResetButton(button_04.gameObject,false,-1);
 			} else {
 				ResetButton(button_04.gameObject,true,GetNextLevelCoin(myPet_03));
@@ -581,7 +581,7 @@ public class PetSelectionControl : MonoBehaviour {
 		ani_Seal["stand"].speed = 0.25f;
 		
 		// After a purchase the next upgrade price is shown as 250.
-		ResetButton(button_03.gameObject,true,250);
+		ResetButton(button_03.gameObject,true,GlobalDataManager.base_petUpgradeGold);
 	}
 	/**
 	 * 购买宠物3
@@ -599,7 +599,7 @@ public class PetSelectionControl : MonoBehaviour {
 		ani_Parrot.wrapMode = WrapMode.Loop;
 		ani_Parrot["stand"].speed = 0.4f;
 		
-		ResetButton(button_04.gameObject,true,250);
+		ResetButton(button_04.gameObject,true,GlobalDataManager.base_petUpgradeGold);
 	}
 	//宠物4
 	private void ForthButtonOnClick (GameObject button) {

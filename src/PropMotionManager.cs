@@ -549,7 +549,7 @@ public class PropMotionManager : MonoBehaviour {
 
             this.transform.position = new Vector3(OriginPosition.x + curX * this.Xspan, OriginPosition.y + YValue * rotionI * Yspan, OriginPosition.z);
 
-            if (curX > 3.1415927f)
+            if (curX > Mathf.PI)
             {
                 rightToLeft = true;
                 leftToRight = false;
@@ -585,7 +585,7 @@ public class PropMotionManager : MonoBehaviour {
 
             this.transform.position = new Vector3(OriginPosition.x, OriginPosition.y + YValue * rotionI, OriginPosition.z);
 
-            if (curX > 3.1415927f)
+            if (curX > Mathf.PI)
             {
                 rightToLeft = true;
                 leftToRight = false;
