@@ -186,11 +186,11 @@ public class AchievementControl :MonoBehaviour
         {
             GlobalDataManager.CurrentUser.EnergyCount += ad.awardCount;
             // Keeps the energy bar in step with the new total.
-            GameObject g_EnergyPanel1 = transform.parent.FindChild("EnergyPanel").gameObject;
-            if(g_EnergyPanel1 != null)
+            GameObject energyPanel = transform.parent.FindChild("EnergyPanel").gameObject;
+            if(energyPanel != null)
             {
-                UIEnergyBarControl ct1 = g_EnergyPanel1.GetComponent<UIEnergyBarControl>();
-                ct1.TotalEnergyCount = (float)GlobalDataManager.CurrentUser.EnergyCount;
+                UIEnergyBarControl energyBarControl = energyPanel.GetComponent<UIEnergyBarControl>();
+                energyBarControl.TotalEnergyCount = (float)GlobalDataManager.CurrentUser.EnergyCount;
             }
         }
 

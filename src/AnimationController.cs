@@ -765,13 +765,13 @@ public class AnimationController : MonoBehaviour
         ValueLabelGameObject.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
         // Maps the hero from the main camera's screen to the NGUI camera's world space, so the
         // label appears over the hero on the UI.
-        Vector3 dizziness = UnityEngine.Camera.main.WorldToScreenPoint(transform.position);
-        Vector3 dizzinessLocation = UICamera.mainCamera.ScreenToWorldPoint(dizziness);
+        Vector3 point = UnityEngine.Camera.main.WorldToScreenPoint(transform.position);
+        Vector3 targetPoint = UICamera.mainCamera.ScreenToWorldPoint(point);
         // z is set to 0 to keep the label on the UI plane, and y is raised by 0.2 to sit it just
         // above the hero.
-        dizzinessLocation.z = 0;
-        dizzinessLocation.y += 0.2f;           
-        ValueLabelGameObject.transform.position = dizzinessLocation;
+        targetPoint.z = 0;
+        targetPoint.y += 0.2f;           
+        ValueLabelGameObject.transform.position = targetPoint;
         ValueLabelGameObject.GetComponent<UILabel>().text = "-" + fallBlood.ToString();
         uiControl.HurtBlood_Hero = -fallBlood;
 

@@ -32,9 +32,9 @@ public class DailyAttendanceControl : MonoBehaviour
 
     List<string> WinningNumbers = new List<string>();
 
-    string text1 = "[FFFFFF]";
-    string text2 = " [FFF000]用户签到\n [40F8FF]获得[FFF000]  ";
-    string text3 = "  [40F8FF]金币";
+    string phoneColor = "[FFFFFF]";
+    string signInText = " [FFF000]用户签到\n [40F8FF]获得[FFF000]  ";
+    string coinText = "  [40F8FF]金币";
 
     float yBase = -500f;
 
@@ -115,7 +115,7 @@ public class DailyAttendanceControl : MonoBehaviour
             phoneNum = item;
 
             // The middle four digits are shown as "xxxx" and the last four are random.
-            string strPhone = text1 + phoneNum + "xxxx";
+            string strPhone = phoneColor + phoneNum + "xxxx";
 
             for (int i = 0; i < 4; i++)
             {
@@ -123,7 +123,7 @@ public class DailyAttendanceControl : MonoBehaviour
             }
             int bonus = Utils.random(100, 950);
 
-            strPhone = strPhone + text2 + bonus + text3;
+            strPhone = strPhone + signInText + bonus + coinText;
 
             WinningNumbers.Add(strPhone);
         }

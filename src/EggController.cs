@@ -326,16 +326,16 @@ public class EggController : MonoBehaviour
     /// </summary>
     private void DestoryPropInDestance(float distance)
     {
-        Transform tmp = GameObject.Find(GlobalDataManager.gPropContainerName).transform;
+        Transform propContainer = GameObject.Find(GlobalDataManager.gPropContainerName).transform;
 
-        for (int i = 0; i < tmp.childCount; i++)
+        for (int i = 0; i < propContainer.childCount; i++)
         {
-            float curdis = Vector3.Distance(transform.position, tmp.GetChild(i).position);
+            float curdis = Vector3.Distance(transform.position, propContainer.GetChild(i).position);
             if (curdis < distance && curdis != 0)
             {
                 // 销毁 爆炸范围内的道具
-                GlobalDataManager.curSceneProp.RemoveAll(p => (p.Name + "_" + p.Id) == tmp.GetChild(i).name);
-                Destroy(tmp.GetChild(i).gameObject);
+                GlobalDataManager.curSceneProp.RemoveAll(p => (p.Name + "_" + p.Id) == propContainer.GetChild(i).name);
+                Destroy(propContainer.GetChild(i).gameObject);
             }
         }
     }

@@ -157,15 +157,15 @@ public class MemoryEggSelEggControl : MonoBehaviour {
 		GameObject YM_FinishPlay = Utils.loadObject("Prefabs/Effects" , "FinishMinPlay") as GameObject;
 		GameObject YM_FinishPlayGo = Object.Instantiate(YM_FinishPlay) as GameObject;
 		YM_FinishPlayGo.GetComponent<FinishMinPlayControl>().methfString = "win";
-		PKMonsterControl vss = GameObject.FindGameObjectWithTag("Monster").GetComponent<PKMonsterControl>();
+		PKMonsterControl Monster = GameObject.FindGameObjectWithTag("Monster").GetComponent<PKMonsterControl>();
 		PKHeroControl Hero = GameObject.FindGameObjectWithTag("Hero").GetComponent<PKHeroControl>();
 		Hero.transform.position = heroPosition;
-		vss.transform.position = monsterPosition;
+		Monster.transform.position = monsterPosition;
 		// 设置方向	
-		vss.transform.eulerAngles = new Vector3(0,230,0);
+		Monster.transform.eulerAngles = new Vector3(0,230,0);
 		Hero.transform.eulerAngles = new Vector3(0,130,0);
 		Hero.animation.Play("stand");
-		vss.animation.Play("stand");
+		Monster.animation.Play("stand");
 		Destroy(this.transform.parent.gameObject);
 	}
 
@@ -174,15 +174,15 @@ public class MemoryEggSelEggControl : MonoBehaviour {
 		GameObject YM_FinishPlay = Utils.loadObject("Prefabs/Effects" , "FinishMinPlay") as GameObject;
 		GameObject YM_FinishPlayGo = Object.Instantiate(YM_FinishPlay) as GameObject;
 		YM_FinishPlayGo.GetComponent<FinishMinPlayControl>().methfString = "fail";
-		PKMonsterControl vss = GameObject.FindGameObjectWithTag("Monster").GetComponent<PKMonsterControl>();
+		PKMonsterControl Monster = GameObject.FindGameObjectWithTag("Monster").GetComponent<PKMonsterControl>();
 		PKHeroControl Hero = GameObject.FindGameObjectWithTag("Hero").GetComponent<PKHeroControl>();
 		Hero.transform.position = heroPosition;
-		vss.transform.position = monsterPosition;
+		Monster.transform.position = monsterPosition;
 		// 设置方向	
-		vss.transform.eulerAngles = new Vector3(0,230,0);
+		Monster.transform.eulerAngles = new Vector3(0,230,0);
 		Hero.transform.eulerAngles = new Vector3(0,130,0);
 		Hero.animation.Play("stand");
-		vss.animation.Play("stand");
+		Monster.animation.Play("stand");
 		Destroy(this.transform.parent.gameObject);
 	}
 

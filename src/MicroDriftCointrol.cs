@@ -19,14 +19,14 @@ public class MicroDriftCointrol : MonoBehaviour
     void Start()
     {
         // Next's upper bound is exclusive, so offsets are 5 to 9.
-        int rId = random.Next(5, 10);
-        int rId2 = random.Next(5, 10);
-        int[] tempArray = Utils.random(intArray, 1);
-        int[] tempArray2 = Utils.random(intArray, 1);
+        int offsetX = random.Next(5, 10);
+        int offsetY = random.Next(5, 10);
+        int[] signX = Utils.random(intArray, 1);
+        int[] signY = Utils.random(intArray, 1);
 
 
 
-        OrPostion = new Vector3(this.transform.position.x - rId * tempArray[0], this.transform.position.y - (rId2 * tempArray2[0]), this.transform.position.z);
+        OrPostion = new Vector3(this.transform.position.x - offsetX * signX[0], this.transform.position.y - (offsetY * signY[0]), this.transform.position.z);
 
         sPos = this.transform.position - OrPostion;
 

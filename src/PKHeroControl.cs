@@ -857,11 +857,11 @@ public class PKHeroControl : MonoBehaviour
             ValueLabelGameObject.transform.parent = UICamera.mainCamera.transform.FindChild("UIPanel/ComboEffect").transform;
             ValueLabelGameObject.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 
-            Vector3 foww = Camera.main.WorldToScreenPoint(this.transform.position);
-            Vector3 www = UICamera.mainCamera.ScreenToWorldPoint(foww);
-            www.z = 0;
-            www.y += 0.3f;
-            ValueLabelGameObject.transform.position = www;
+            Vector3 point = Camera.main.WorldToScreenPoint(this.transform.position);
+            Vector3 targetPoint = UICamera.mainCamera.ScreenToWorldPoint(point);
+            targetPoint.z = 0;
+            targetPoint.y += 0.3f;
+            ValueLabelGameObject.transform.position = targetPoint;
 
             // valueStr is built before the parry, so it shows the full damage. It is only used
             // when no parry applies.
@@ -870,9 +870,9 @@ public class PKHeroControl : MonoBehaviour
             {
                 // The parry is rounded down by integer division. Example: 30% of 55 is 16, so 39
                 // is taken and shown as "39 (格挡 16)".
-                int monsterHurt1 = ((parryAttackPecent * monsterHurt) / 100);
-                monsterHurt = monsterHurt - monsterHurt1;
-                ValueLabelGameObject.GetComponent<UILabel>().text = monsterHurt + " (格挡 " + monsterHurt1 + ")";
+                int parriedHurt = ((parryAttackPecent * monsterHurt) / 100);
+                monsterHurt = monsterHurt - parriedHurt;
+                ValueLabelGameObject.GetComponent<UILabel>().text = monsterHurt + " (格挡 " + parriedHurt + ")";
             }
             else
             {

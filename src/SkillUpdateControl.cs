@@ -509,21 +509,21 @@ public class SkillUpdateControl : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(delayTime);
 			Object obj = Resources.Load("Prefabs/UI/ValueLabel");
-			GameObject Obj = (GameObject)Instantiate(obj);
+			GameObject labelObj = (GameObject)Instantiate(obj);
 			obj = null;
 
-			Obj.layer = this.gameObject.layer;
-			Obj.transform.parent = skillInterface.transform;
-			Obj.transform.localPosition = new Vector3(180f, 30f, 0);
-			Obj.transform.localScale = new Vector3(1, 1, 1);
-			Obj.GetComponent<UIWidget>().depth = 15;
-			Obj.GetComponent<UIWidget>().color = Color.green;
+			labelObj.layer = this.gameObject.layer;
+			labelObj.transform.parent = skillInterface.transform;
+			labelObj.transform.localPosition = new Vector3(180f, 30f, 0);
+			labelObj.transform.localScale = new Vector3(1, 1, 1);
+			labelObj.GetComponent<UIWidget>().depth = 15;
+			labelObj.GetComponent<UIWidget>().color = Color.green;
 
 
-			Obj.GetComponent<UILabel>().text = showString;
-			Obj.GetComponent<UILabel>().fontSize=20;
+			labelObj.GetComponent<UILabel>().text = showString;
+			labelObj.GetComponent<UILabel>().fontSize=20;
 			// Kept so DestroyTheValueLabel can remove them when the screen reopens.
-			labelCollection.Add(Obj);
+			labelCollection.Add(labelObj);
 		}
 
 		/// <summary>

@@ -59,9 +59,9 @@ public class SpecialFishControl : MonoBehaviour {
             Vector3 hit = hitposition;
             float x_value = Mathf.Pow((hit.x - transform.position.x), 2);
             float y_value = Mathf.Pow((hit.y - transform.position.y), 2);
-            float the_value = Mathf.Sqrt(x_value + y_value);
+            float distance = Mathf.Sqrt(x_value + y_value);
 
-            if (Mathf.Abs(the_value) < 5)
+            if (Mathf.Abs(distance) < 5)
             {
                 isLeftCircle = false;
                 isRightCircle = false;

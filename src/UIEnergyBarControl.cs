@@ -110,8 +110,8 @@ public class UIEnergyBarControl : MonoBehaviour
 		    // A quit time in the future gives a negative span and credits nothing.
 		    if(timespan.TotalSeconds > 0)
 		    {
-		    	float mydouble = (float)Math.Round(timespan.TotalSeconds/countDownTimeSpan,2);	
-				currentUser.EnergyCount += mydouble;
+		    	float offlineEnergy = (float)Math.Round(timespan.TotalSeconds/countDownTimeSpan,2);	
+				currentUser.EnergyCount += offlineEnergy;
 		    	if(currentUser.EnergyCount >= 5){
 		    		currentUser.EnergyCount = 5;
 		    	}else{

@@ -974,8 +974,8 @@ public class UpdatePlayerControl : MonoBehaviour
 		private float timeSpan = 0.3f;
 		//当前彩灯的索引
 		private int currentLightIndex = 1;
-		private GameObject obj_1;
-		private GameObject obj_2;
+		private GameObject lightSprite;
+		private GameObject darkSprite;
 
 		/// <summary>
 		/// 用于多彩光圈交替显示的控制方法.
@@ -994,17 +994,17 @@ public class UpdatePlayerControl : MonoBehaviour
 						for (int i = 1; i < 5; i++) {
 								
 								
-								obj_1 = colorfulLightContainer.Find (P => P.name == "Sprite_" + i);
-								obj_2 = colorfulLightContainer.Find (P => P.name == "DarkSprite_" + i);
+								lightSprite = colorfulLightContainer.Find (P => P.name == "Sprite_" + i);
+								darkSprite = colorfulLightContainer.Find (P => P.name == "DarkSprite_" + i);
 				
 								if (i == currentLightIndex) {
 										//当前索引的彩灯关闭
-										obj_1.SetActive (false);
-										obj_2.SetActive (true);
+										lightSprite.SetActive (false);
+										darkSprite.SetActive (true);
 								} else {
 										//其余彩灯打开
-										obj_1.SetActive (true);
-										obj_2.SetActive (false);
+										lightSprite.SetActive (true);
+										darkSprite.SetActive (false);
 								}
 						}
 						currentLightIndex++;

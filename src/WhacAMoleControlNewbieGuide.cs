@@ -40,12 +40,12 @@ public class WhacAMoleControlNewbieGuide : MonoBehaviour {
 	void Start () {
 		TipsLabel = transform.parent.FindChild("AllLabel/Tips").GetComponent <UILabel>();
 
-		GameObject fingerero = monsterFinger.transform.FindChild("Finger").gameObject;
+		GameObject fingerMonster = monsterFinger.transform.FindChild("Finger").gameObject;
 
 		GameObject fingerHero = heroFinger.transform.FindChild("Finger").gameObject;
 
-		iTween.MoveTo(fingerero , 
-		              GetHashTableByType(0.2f , new Vector3((fingerero.transform.position.x) ,(fingerero.transform.position.y) + 0.05f , (fingerero.transform.position.z))));
+		iTween.MoveTo(fingerMonster , 
+		              GetHashTableByType(0.2f , new Vector3((fingerMonster.transform.position.x) ,(fingerMonster.transform.position.y) + 0.05f , (fingerMonster.transform.position.z))));
 
 		iTween.MoveTo(fingerHero , 
 		              GetHashTableByType(0.2f , new Vector3((fingerHero.transform.position.x) ,(fingerHero.transform.position.y) + 0.05f , (fingerHero.transform.position.z))));

@@ -133,7 +133,7 @@ public class XMLTool : MonoBehaviour
             position.InnerText = root.transform.GetChild(i).position.ToString("R");
             localscale.InnerText = root.transform.GetChild(i).localScale.ToString("R");
 
-            PropMotionManager b = root.transform.GetChild(i).GetComponent<PropMotionManager>();
+            PropMotionManager motionManager = root.transform.GetChild(i).GetComponent<PropMotionManager>();
             XmlNode Propmotion = xmlDoc.CreateElement("propmotion");
             Prop.AppendChild(Propmotion);
 
@@ -146,27 +146,27 @@ public class XMLTool : MonoBehaviour
             XmlNode XCoordinateSpeed = xmlDoc.CreateElement("XCoordinateSpeed"); XmlNode Xspan = xmlDoc.CreateElement("Xspan"); XmlNode Yspan = xmlDoc.CreateElement("Yspan");
             // An object without a PropMotionManager is written with the default values of a new
             // instance.
-            if (b == null)
+            if (motionManager == null)
             {
-                b = (new PropMotionManager());
+                motionManager = (new PropMotionManager());
             }
-            a.InnerText = b.a.ToString(); Above.InnerText = b.Above.ToString(); bClass.InnerText = b.b.ToString();
+            a.InnerText = motionManager.a.ToString(); Above.InnerText = motionManager.Above.ToString(); bClass.InnerText = motionManager.b.ToString();
             // Written as "name=position", or as the literal "null" when unset. The reader stores
             // this text unparsed in CircleR_GBNameID.
-            if (b.CircleR_GB != null)
+            if (motionManager.CircleR_GB != null)
             {
 
-                CircleR_GB.InnerText = b.CircleR_GB.name + "=" + b.CircleR_GB.transform.position.ToString("R");
+                CircleR_GB.InnerText = motionManager.CircleR_GB.name + "=" + motionManager.CircleR_GB.transform.position.ToString("R");
             }
             else
             {
                 CircleR_GB.InnerText = "null";
             }
-            curRectangularIndex.InnerText = b.curRectangularIndex.ToString(); curTriangleIndex.InnerText = b.curTriangleIndex.ToString(); lineDelay.InnerText = b.lineDelay.ToString();
-            LineTargetPoint.InnerText = b.LineTargetPoint.ToString("R"); MotionWay.InnerText = b.MotionWay.ToString(); RectangularID.InnerText = b.RectangularID.ToString();
-            Rposition.InnerText = b.Rposition.ToString("R"); SectorAngle.InnerText = b.SectorAngle.ToString(); selfRotate.InnerText = b.selfRotate.ToString();
-            snakeInvokeTime.InnerText = b.snakeInvokeTime.ToString(); triangleStartTime.InnerText = b.triangleStartTime.ToString();
-            XCoordinateSpeed.InnerText = b.XCoordinateSpeed.ToString(); Xspan.InnerText = b.Xspan.ToString(); Yspan.InnerText = b.Yspan.ToString();
+            curRectangularIndex.InnerText = motionManager.curRectangularIndex.ToString(); curTriangleIndex.InnerText = motionManager.curTriangleIndex.ToString(); lineDelay.InnerText = motionManager.lineDelay.ToString();
+            LineTargetPoint.InnerText = motionManager.LineTargetPoint.ToString("R"); MotionWay.InnerText = motionManager.MotionWay.ToString(); RectangularID.InnerText = motionManager.RectangularID.ToString();
+            Rposition.InnerText = motionManager.Rposition.ToString("R"); SectorAngle.InnerText = motionManager.SectorAngle.ToString(); selfRotate.InnerText = motionManager.selfRotate.ToString();
+            snakeInvokeTime.InnerText = motionManager.snakeInvokeTime.ToString(); triangleStartTime.InnerText = motionManager.triangleStartTime.ToString();
+            XCoordinateSpeed.InnerText = motionManager.XCoordinateSpeed.ToString(); Xspan.InnerText = motionManager.Xspan.ToString(); Yspan.InnerText = motionManager.Yspan.ToString();
             Propmotion.AppendChild(a); Propmotion.AppendChild(Above); Propmotion.AppendChild(bClass);
             Propmotion.AppendChild(CircleR_GB); Propmotion.AppendChild(curRectangularIndex); Propmotion.AppendChild(curTriangleIndex);
             Propmotion.AppendChild(lineDelay); Propmotion.AppendChild(LineTargetPoint); Propmotion.AppendChild(MotionWay);
