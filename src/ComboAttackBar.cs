@@ -378,8 +378,7 @@ public class ComboAttackBar : MonoBehaviour
 
         double d = value / System.Convert.ToDouble(this.totalValue);
 
-        float f = (float)(d / t);
-        return f;
+        return (float)(d / t);
     }
 
     /// <summary>

@@ -276,9 +276,8 @@ public class UIController : MonoBehaviour
 		float MinusPercentPerSecond ()
 		{
 				int fixFrequency = (int)(1 / Time.fixedDeltaTime);
-				double xpiao = 1 / enemyAttackFrequency;
-				float num = (float)(xpiao / fixFrequency);
-				return num;
+				double percentPerSecond = 1 / enemyAttackFrequency;
+				return (float)(percentPerSecond / fixFrequency);
 		}
 
 		void EnemyPowerControl ()
