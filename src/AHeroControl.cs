@@ -46,7 +46,7 @@ public class AHeroControl : MonoBehaviour
     private GameObject heroObj;
     private Object VlaueLabelObj;
     private GameObject ValueLabelGameObject;
-    private float isSufferDelay = 1f;
+    private float sufferDelay = 1f;
     private float atkDelay = 1f;
     private GameObject GongJI;
     private GameObject BeiJi;
@@ -79,7 +79,7 @@ public class AHeroControl : MonoBehaviour
     {
         if (PetController.battleHasEgg && !heroIsAttack)
         {
-            if (isSufferDelay <= 0)
+            if (sufferDelay <= 0)
             {
                 // The next attack starts only once the hit cooldown has run out and the hero
                 // stands within 1 unit of its home x, so an egg that arrives mid-trip waits until
@@ -151,9 +151,9 @@ public class AHeroControl : MonoBehaviour
         {
             BlockTime -= Time.deltaTime;
         }
-        if (isSufferDelay > 0)
+        if (sufferDelay > 0)
         {
-            isSufferDelay -= Time.deltaTime;
+            sufferDelay -= Time.deltaTime;
         }
     }
 
@@ -301,7 +301,7 @@ public class AHeroControl : MonoBehaviour
             EffectHelper.play(BeiJi);
 
             // Being hit postpones the next attack by 1 second.
-            isSufferDelay = 1;
+            sufferDelay = 1;
           
             FallBlood();
         }

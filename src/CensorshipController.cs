@@ -535,60 +535,60 @@ public class CensorshipController : MonoBehaviour
         {
             return;
         }
-        Transform TarnsForm = UICamera.mainCamera.transform.FindChild("UIPanel/Dialog/NewPropDialog");
+        Transform newPropDialog = UICamera.mainCamera.transform.FindChild("UIPanel/Dialog/NewPropDialog");
         // All 15 icons are hidden first so only the icon for the current item is visible. The icon
         // numbers do not follow the order of the cases, and an unknown name leaves every icon
         // hidden.
         for (int i = 1; i <= 15; i++)
         {
-            TarnsForm.FindChild("GotoInter/PropIcon" + i).gameObject.SetActive(false);
+            newPropDialog.FindChild("GotoInter/PropIcon" + i).gameObject.SetActive(false);
         }
         switch (propdata.Name)
         {
             case "宝箱":
-                TarnsForm.FindChild("GotoInter/PropIcon1").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon1").gameObject.SetActive(true);
                 break;
             case "炸蛋":
-                TarnsForm.FindChild("GotoInter/PropIcon3").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon3").gameObject.SetActive(true);
                 break;
             case "海贝":
-                TarnsForm.FindChild("GotoInter/PropIcon2").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon2").gameObject.SetActive(true);
                 break;
             case "珍珠":
-                TarnsForm.FindChild("GotoInter/PropIcon9").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon9").gameObject.SetActive(true);
                 break;
             case "海螺":
-                TarnsForm.FindChild("GotoInter/PropIcon4").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon4").gameObject.SetActive(true);
                 break;
             case "海星":
-                TarnsForm.FindChild("GotoInter/PropIcon5").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon5").gameObject.SetActive(true);
                 break;
             case "小石头":
-                TarnsForm.FindChild("GotoInter/PropIcon6").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon6").gameObject.SetActive(true);
                 break;
             case "中石头":
-                TarnsForm.FindChild("GotoInter/PropIcon7").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon7").gameObject.SetActive(true);
                 break;
             case "大石头":
-                TarnsForm.FindChild("GotoInter/PropIcon8").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon8").gameObject.SetActive(true);
                 break;
             case "星海蛋":
-                TarnsForm.FindChild("GotoInter/PropIcon10").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon10").gameObject.SetActive(true);
                 break;
             case "火焰蛋":
-                TarnsForm.FindChild("GotoInter/PropIcon11").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon11").gameObject.SetActive(true);
                 break;
             case "粉彩蛋":
-                TarnsForm.FindChild("GotoInter/PropIcon13").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon13").gameObject.SetActive(true);
                 break;
             case "碧绿蛋":
-                TarnsForm.FindChild("GotoInter/PropIcon12").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon12").gameObject.SetActive(true);
                 break;
             case "黄金蛋":
-                TarnsForm.FindChild("GotoInter/PropIcon14").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon14").gameObject.SetActive(true);
                 break;
             case "贝壳":
-                TarnsForm.FindChild("GotoInter/PropIcon15").gameObject.SetActive(true);
+                newPropDialog.FindChild("GotoInter/PropIcon15").gameObject.SetActive(true);
                 break;
             default: break;
         }

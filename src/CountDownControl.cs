@@ -49,7 +49,7 @@ public class CountDownControl : MonoBehaviour {
 		if(startTimer==false)
 		{
 			startTimer=true;
-			ShakeByComboCount();
+			ShakeByCurrentCount();
 		}else
 		{
 			// showTimeSpan counts one second of frame time per number, then hides the current
@@ -67,7 +67,7 @@ public class CountDownControl : MonoBehaviour {
 				}
 				else
 				{
-					ShakeByComboCount();
+					ShakeByCurrentCount();
 				}
 			}
 			else
@@ -82,7 +82,7 @@ public class CountDownControl : MonoBehaviour {
 	/// <summary>
 	/// 背景倒数动画
 	/// </summary>
-	void ShakeByComboCount()
+	void ShakeByCurrentCount()
 	{
 		trans=this.transform.FindChild(countDownNames[currentCount]);
 		trans.gameObject.SetActive(true);

@@ -244,11 +244,11 @@ public class DailyAttendanceControl : MonoBehaviour
 
         showNumberLable.text = "" + num;
 
-        string GameSetting = GlobalFunctionManager.gamesettingToString(GlobalDataManager.gameSetting);
+        string gameSettingStr = GlobalFunctionManager.gamesettingToString(GlobalDataManager.gameSetting);
 
         // Settings and user data are saved right after the reward is added, so it persists even if
         // the popup is closed before the animation ends.
-        GlobalFunctionManager.saveLocalData(GameSettting.Name, GameSetting);
+        GlobalFunctionManager.saveLocalData(GameSettting.Name, gameSettingStr);
         GlobalFunctionManager.SaveUserInfo(GlobalDataManager.CurrentUser);
 
         this.SelfRotation(0f, "FinishToPlayEffect");

@@ -167,8 +167,8 @@ public class EggController : MonoBehaviour
                                 //添加碰到贝壳死特效
                                 EffectHelper.play(transform.FindChild("beike").gameObject);
                                 //添加贝壳死效果
-                                Object bombEffect = Utils.loadObject("Prefabs/Effects", "beikeDu");
-                                GameObject hepetDu = (GameObject)Instantiate(bombEffect);
+                                Object poisonEffect = Utils.loadObject("Prefabs/Effects", "beikeDu");
+                                GameObject hepetDu = (GameObject)Instantiate(poisonEffect);
                                 hepetDu.transform.position = tongEmpty.transform.position;
                                 hepetDu.transform.parent = tongEmpty.transform;// 钳子子对象
                                 EffectHelper.play(hepetDu);
@@ -394,8 +394,8 @@ public class EggController : MonoBehaviour
                     GlobalDataManager.gHasShowFish = true;
                     // 展示礼物
                     int fishIndex = Utils.random(1, 5);
-                    Object bombEffect = Utils.loadObject("Prefabs/Props", "buffer_" + fishIndex);
-                    GameObject fish = (GameObject)Instantiate(bombEffect);
+                    Object fishPrefab = Utils.loadObject("Prefabs/Props", "buffer_" + fishIndex);
+                    GameObject fish = (GameObject)Instantiate(fishPrefab);
                     fish.name = "buffer_" + fishIndex;
                     Transform fishdialog = UICamera.mainCamera.transform.FindChild("UIPanel/Dialog/Fish");
                     fishdialog.gameObject.SetActive(true);

@@ -41,8 +41,8 @@ public class GlobalFunctionManager
     /// <summary>
     /// 将成就数据保存到本地
     /// </summary>
-    /// <param name="dataList"></param>
-    public static bool AddAchievementDataToLocalString(AchievementData dataList)
+    /// <param name="data"></param>
+    public static bool AddAchievementDataToLocalString(AchievementData data)
     {
         List<AchievementData> currenLocalList = new List<AchievementData>();
         // PlayerPrefs.GetString returns an empty string for a missing key, so a first save starts
@@ -55,13 +55,13 @@ public class GlobalFunctionManager
             {
                 // An entry counts as a duplicate only when both Id and Type match. In that case
                 // nothing is written and false is returned.
-                if (dataList.Id == currenLocalList[i].Id && dataList.Type == currenLocalList[i].Type)
+                if (data.Id == currenLocalList[i].Id && data.Type == currenLocalList[i].Type)
                 {
                     return false;
                 }
             }
         }
-        currenLocalList.Add(dataList);
+        currenLocalList.Add(data);
         string s = AchievementDataListToString(currenLocalList);
         // The whole list is written back under one key, so each add costs one full serialize of
         // every stored achievement.
@@ -111,11 +111,11 @@ public class GlobalFunctionManager
     /// <summary>
     /// 将游戏设置数据列表转化为string
     /// </summary>
-    /// <param name="gsDataList"></param>
+    /// <param name="gsData"></param>
     /// <returns></returns>
-    public static String gamesettingToString(GameSettting gsDataList)
+    public static String gamesettingToString(GameSettting gsData)
     {
-        return JsonMapper.ToJson(gsDataList);
+        return JsonMapper.ToJson(gsData);
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ public class MapCameraControl : MonoBehaviour
 
 	private Vector3 D_Value = new Vector3(0,0,0);							// 移动量,移动方向
 
-	private float MiniMoveDistance = 100; 				// 一帧中，最大的移动距离，防止传送
+	private float MaxMoveDistance = 100; 				// 一帧中，最大的移动距离，防止传送
 	
 	private float curCamerSize = 320;									// 记录当前Camera Size大小
 
@@ -153,8 +153,8 @@ public class MapCameraControl : MonoBehaviour
 			oldPos = newPos;
 
 			// 每帧最大的移动距离
-			if (Mathf.Abs(oldAndNewDistance.x) > MiniMoveDistance ||
-				Mathf.Abs(oldAndNewDistance.y) > MiniMoveDistance)
+			if (Mathf.Abs(oldAndNewDistance.x) > MaxMoveDistance ||
+				Mathf.Abs(oldAndNewDistance.y) > MaxMoveDistance)
 			{
 				return;
 			}

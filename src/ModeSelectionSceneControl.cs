@@ -52,7 +52,7 @@ public class ModeSelectionSceneControl : MonoBehaviour
     private GameObject DMXLabel;
     private float MoveUpSpeed = 0.02f;
     // punch时间gameobjec物体类型
-    int timespanPunch = 3;
+    int punchObjectType = 3;
     private GameObject backGround;
     private GameObject backGround1;
     private GameObject backGround2;
@@ -239,22 +239,22 @@ public class ModeSelectionSceneControl : MonoBehaviour
         if (collisionInfo.gameObject.name.Contains("LeftDoor"))
         {
             iTween.ScaleTo(DMXLabel, ScaleToHashTable(new Vector3(1.5F, 1.5F, 1.5F), DMXLabel));
-            // timespanPunch tells InvokePunch which label to wobble: 1 is DMXLabel, 2 is
+            // punchObjectType tells InvokePunch which label to wobble: 1 is DMXLabel, 2 is
             // AthleticsLabel, and 3 does nothing. The wobble starts after 2 s and repeats every 2
             // s until OnCollisionExit cancels it.
-            timespanPunch = 1;
+            punchObjectType = 1;
             InvokeRepeating("InvokePunch", 2, 2);
         }
         else if (collisionInfo.gameObject.name.Contains("RightDoor"))
         {
             iTween.ScaleTo(AthleticsLabel, ScaleToHashTable(new Vector3(1.5F, 1.5F, 1.5F), AthleticsLabel));
-            timespanPunch = 2;
+            punchObjectType = 2;
             InvokeRepeating("InvokePunch", 2, 2);
         }
     }
     void InvokePunch()
     {
-        switch (timespanPunch)
+        switch (punchObjectType)
         {
             case 1:
                 iTween.PunchRotation(DMXLabel, new Vector3(8, 0, 8), 1F);

@@ -74,15 +74,15 @@ public class SpecialFishControl : MonoBehaviour {
                 Vector3 d = new Vector3(transform.position.x - hit.x, transform.position.y - hit.y, 0);
                 // Angle between up and the direction away from the hit. The side check picks the
                 // mirrored angle, so the creature faces away.
-                float angle = Vector3.Dot(Vector3.up, d.normalized);
+                float cosAngle = Vector3.Dot(Vector3.up, d.normalized);
 
                 if ((hit.x - transform.position.x) < 0)
                 {
-                    transform.eulerAngles = new Vector3(0, 0, 360 - Mathf.Acos(angle) * Mathf.Rad2Deg);
+                    transform.eulerAngles = new Vector3(0, 0, 360 - Mathf.Acos(cosAngle) * Mathf.Rad2Deg);
                 }
                 else
                 {
-                    transform.eulerAngles = new Vector3(0, 0, Mathf.Acos(angle) * Mathf.Rad2Deg);
+                    transform.eulerAngles = new Vector3(0, 0, Mathf.Acos(cosAngle) * Mathf.Rad2Deg);
                 }
 
                 // Flees to the point mirrored across the creature from the hit, which is as far
@@ -151,17 +151,17 @@ public class SpecialFishControl : MonoBehaviour {
     void returnBack()
     {
         Vector3 d = new Vector3(CircleLeftDown.x - transform.position.x, CircleLeftDown.y - transform.position.y, 0);
-        float angle = Vector3.Dot(Vector3.up, d.normalized);
+        float cosAngle = Vector3.Dot(Vector3.up, d.normalized);
 
         if ((CircleLeftDown.x - transform.position.x) > 0)
         {
-            transform.eulerAngles = new Vector3(0, 0, 360 - Mathf.Acos(angle) * Mathf.Rad2Deg);
+            transform.eulerAngles = new Vector3(0, 0, 360 - Mathf.Acos(cosAngle) * Mathf.Rad2Deg);
         }
         else
         {
-            transform.eulerAngles = new Vector3(0, 0, Mathf.Acos(angle) * Mathf.Rad2Deg);
+            transform.eulerAngles = new Vector3(0, 0, Mathf.Acos(cosAngle) * Mathf.Rad2Deg);
         }
-        Debug.Log(Mathf.Acos(angle) * Mathf.Rad2Deg);
+        Debug.Log(Mathf.Acos(cosAngle) * Mathf.Rad2Deg);
 
         Hashtable hash = GetHashTableByTime(6f, CircleLeftDown);
         hash.Add("oncomplete", "continueCircle");

@@ -36,15 +36,15 @@ public class StartSceneUIControl : MonoBehaviour {
 		quitControl=UICamera.mainCamera.transform.FindChild("UIPanel/QuitInterface").GetComponent<QuitInterfaceControl>();
 		GetUserInfo ();
 
-		// time counts calendar days, so 23:00 to 01:00 is one day and a skipped date breaks the
+		// days counts calendar dates, so 23:00 to 01:00 is one day and a skipped date breaks the
 		// run even under 48 hours.
-		int time = (System.DateTime.Now.Date - GlobalDataManager.gameSetting.lastSignInTime.Date).Days;
+		int days = (System.DateTime.Now.Date - GlobalDataManager.gameSetting.lastSignInTime.Date).Days;
 
 		//一天内连续登入
-		if (time <= 1) {
+		if (days <= 1) {
 			// A second launch on the same date shows no reward and leaves lastSignInTime
 			// unchanged.
-			if (time >= 1) {
+			if (days >= 1) {
 				GlobalDataManager.gameSetting.ContinuousSignInCount++;
 				if (GlobalDataManager.gameSetting.ContinuousSignInCount > 7) {
 					GlobalDataManager.gameSetting.ContinuousSignInCount = 1;
@@ -62,7 +62,7 @@ public class StartSceneUIControl : MonoBehaviour {
 			}
 		}
 		//未登入超过一天
-		else if (time > 1) {
+		else if (days > 1) {
 			GlobalDataManager.gameSetting.ContinuousSignInCount=1;
 			GlobalDataManager.gameSetting.lastSignInTime = System.DateTime.Now;
 			Object tmp = Resources.Load ("prefabs/UI/DailyAttendance");
@@ -77,7 +77,7 @@ public class StartSceneUIControl : MonoBehaviour {
 
 
 		// One free lottery spin per new calendar day, given only when none is left.
-		if (time >= 1 && GlobalDataManager.CurrentUser.FreeLotteryTimes==0) {
+		if (days >= 1 && GlobalDataManager.CurrentUser.FreeLotteryTimes==0) {
 			GlobalDataManager.hehe=true;
 				GlobalDataManager.CurrentUser.FreeLotteryTimes=1;
 		}

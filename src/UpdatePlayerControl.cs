@@ -1146,34 +1146,34 @@ public class UpdatePlayerControl : MonoBehaviour
 				DestroyImmediate (GameObject.FindGameObjectWithTag ("Player"));
 				DestroyImmediate (GameObject.Find ("ShadowPlane(Clone)"));
 				string playerSpwan = "player_Map_01";
-				float xValue = 0.3f;
+				float heroSpeed = 0.3f;
 				// Each fielded character maps to its own mode prefab and hero speed. Unknown names
 				// fall back to player_Map_01 with 0.3.
 				switch (GlobalDataManager.CurrentUser.CurrentPlayer.Name) {
 				case "player_battle_01":
 						playerSpwan = "player_mode_01";
-						xValue = 0.3f;
+						heroSpeed = 0.3f;
 						break;
 	
 
 				case "player_battle_02":
 						playerSpwan = "player_mode_02";
-						xValue = 0.5f;
+						heroSpeed = 0.5f;
 						break;
 				case "player_battle_03":
 						playerSpwan = "player_mode_03";
-						xValue = 0.5f;
+						heroSpeed = 0.5f;
 						break;
 				case "player_battle_04":
 						playerSpwan = "player_mode_04";
-						xValue = 0.75f;
+						heroSpeed = 0.75f;
 						break;
 				}
 				
 				GameObject go = Utils.loadObject ("Prefabs/Core", playerSpwan) as GameObject;
 				GameObject player =
 						UnityEngine.Object.Instantiate (go) as GameObject;
-				player.GetComponent<ModeSelectionSceneControl> ().HeroSpeed = xValue;
+				player.GetComponent<ModeSelectionSceneControl> ().HeroSpeed = heroSpeed;
 				// ISShow is set last, so the screen is saved and slides out after the new model
 				// exists.
 				ISShow = false;

@@ -340,23 +340,23 @@ public class WhacAMoleControl : MonoBehaviour {
 		if(radomInt >= 13){radomInt = 13;}
 
 		// Picks one of the enemy prefabs Group1/1 to Group1/4.
-		int monsterCount = Utils.random(1 , 5);
-		GameObject MonsterObj = AllMoleObj.transform.FindChild("Group1/" + monsterCount).gameObject;
+		int monsterIndex = Utils.random(1 , 5);
+		GameObject MonsterObj = AllMoleObj.transform.FindChild("Group1/" + monsterIndex).gameObject;
 
-		GameObject t_hero = (GameObject)Instantiate(MonsterObj);
+		GameObject t_monster = (GameObject)Instantiate(MonsterObj);
 		
 		if(holeContainer.transform.FindChild(radomInt + string.Empty).childCount > 1){
-			Destroy(t_hero);
+			Destroy(t_monster);
 			showMonster();
 			return;
 		}
 		else{
-			t_hero.transform.parent = holeContainer.transform.FindChild(radomInt + string.Empty);
+			t_monster.transform.parent = holeContainer.transform.FindChild(radomInt + string.Empty);
 		}
 		
-		t_hero.SetActive(true);
+		t_monster.SetActive(true);
 		
-		t_hero.transform.localPosition = new Vector3(0 , 0 , -20);
-		t_hero.transform.localScale = new Vector3(1 , 1 , 1);
+		t_monster.transform.localPosition = new Vector3(0 , 0 , -20);
+		t_monster.transform.localScale = new Vector3(1 , 1 , 1);
 	}
 }
