@@ -350,8 +350,7 @@ public class AchievementControl :MonoBehaviour
 
         // The grid holds slots "1" to "7"; slots past this tier's count are hidden, so a tier may
         // hold at most 7 entries.
-        int tt = 7 - tList.Count;
-        if (tt > 0)
+        if (7 - tList.Count > 0)
         {
             for (int i = 7; i > tList.Count; i--)
             {

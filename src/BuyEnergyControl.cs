@@ -206,7 +206,6 @@ public class BuyEnergyControl : MonoBehaviour {
 				buyCoinInterface = tempBuyCoinInterface.gameObject;
 			}
 		}
-		BuyCoinInterfaceControl temp = buyCoinInterface.GetComponent<BuyCoinInterfaceControl>();
-		temp.ISShow = true;
+		buyCoinInterface.GetComponent<BuyCoinInterfaceControl>().ISShow = true;
 	}
 }

@@ -879,8 +879,7 @@ public class CarnivalGiftControl : MonoBehaviour
                 buyCoinInterface = tran.gameObject;
             }
         }
-        BuyCoinInterfaceControl bu = buyCoinInterface.GetComponent<BuyCoinInterfaceControl>();
-        bu.ISShow = true;
+        buyCoinInterface.GetComponent<BuyCoinInterfaceControl>().ISShow = true;
     }
 
     /// <summary>

@@ -362,8 +362,7 @@ public class CensorshipController : MonoBehaviour
                     PIData.atkWorth = (int)tmpProp.worth;
                     PIData.Name = tmpProp.Name;
                     GlobalDataManager.PropIntroduceDataList.Add(PIData);
-                    string localstring = GlobalFunctionManager.SavePropIntroduceToString(PIDNameList);
-                    GlobalFunctionManager.saveLocalData("PID_NAME", localstring);
+                    GlobalFunctionManager.saveLocalData("PID_NAME", GlobalFunctionManager.SavePropIntroduceToString(PIDNameList));
  
                 }
             
@@ -440,8 +439,7 @@ public class CensorshipController : MonoBehaviour
             objTmp.transform.parent = UICamera.mainCamera.transform.FindChild("UIPanel");
             objTmp.transform.localScale = new Vector3(1, 1, 1);
             tmpPrefab = null;
-            Transform tmpTrans = UICamera.mainCamera.transform.FindChild("UIPanel/BattleInterface/TopRightAnchor/CensorshipLabel");
-            tmpTrans.GetComponent<UILabel>().text = "新手关卡";
+            UICamera.mainCamera.transform.FindChild("UIPanel/BattleInterface/TopRightAnchor/CensorshipLabel").GetComponent<UILabel>().text = "新手关卡";
             return;
         }
 
@@ -617,8 +615,7 @@ public class CensorshipController : MonoBehaviour
                 // own animation.
                 newShine.transform.localScale = new Vector3(0, 0, 0);
 
-                UISprite skillSprTrans = UICamera.mainCamera.transform.FindChild("UIPanel/BattleInterface/RightAnchor/DJKButton_2/SkillIcon").GetComponent<UISprite>();
-                skillSprTrans.spriteName = "ui_jiaxue";
+                UICamera.mainCamera.transform.FindChild("UIPanel/BattleInterface/RightAnchor/DJKButton_2/SkillIcon").GetComponent<UISprite>().spriteName = "ui_jiaxue";
 
                 
                 GlobalFunctionManager.ShowTips("补血技能开启", 0, UICamera.mainCamera.transform.Find("UIPanel"));
@@ -638,8 +635,7 @@ public class CensorshipController : MonoBehaviour
                 newShine.transform.localPosition = new Vector3(0, 0, 0);
                 newShine.transform.localScale = new Vector3(0, 0, 0);
 
-                UISprite skillSprTrans = UICamera.mainCamera.transform.FindChild("UIPanel/BattleInterface/RightAnchor/DJKButton_3/SkillIcon").GetComponent<UISprite>();
-                skillSprTrans.spriteName ="ui_jiafangyu";
+                UICamera.mainCamera.transform.FindChild("UIPanel/BattleInterface/RightAnchor/DJKButton_3/SkillIcon").GetComponent<UISprite>().spriteName ="ui_jiafangyu";
 
                 GlobalFunctionManager.ShowTips("防御技能开启", 0, UICamera.mainCamera.transform.Find("UIPanel"));
             }

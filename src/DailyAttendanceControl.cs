@@ -192,8 +192,7 @@ public class DailyAttendanceControl : MonoBehaviour
     void ShowAward()
     {
         /************显示奖励***************/
-        UISprite tmpSprite = RotationGameObject.GetComponent<UISprite>();
-        tmpSprite.spriteName = "ui_qdjm_kz";
+        RotationGameObject.GetComponent<UISprite>().spriteName = "ui_qdjm_kz";
 
         int num = 0;
         // A roll below 50 (1 to 49) gives coins; otherwise drumsticks, or coins when the drumstick

@@ -80,8 +80,7 @@ public class MapPathControl : MonoBehaviour
                     break;
             }
             GameObject heroObjPrefab = Utils.loadObject("Prefabs/Core", playerPrefab) as GameObject;
-            GameObject tempHero = GameObject.Instantiate(heroObjPrefab) as GameObject;
-            heroObj = tempHero;
+            heroObj = GameObject.Instantiate(heroObjPrefab) as GameObject;
 
             Transform NGNode = this.transform.FindChild("NewbieGuide");
             curStandObject = NGNode.gameObject;
@@ -148,8 +147,7 @@ public class MapPathControl : MonoBehaviour
                     break;
             }
             GameObject heroObjPrefab = Utils.loadObject("Prefabs/Core", playerPrefab) as GameObject;
-            GameObject tempHero = GameObject.Instantiate(heroObjPrefab) as GameObject;
-            heroObj = tempHero;
+            heroObj = GameObject.Instantiate(heroObjPrefab) as GameObject;
 
             selectEffect = GameObject.Find("xuanze_guanka");
 

@@ -380,8 +380,7 @@ public class PlayerController : MonoBehaviour
         {
             return;
         }
-        Quaternion q = locaterMod.transform.rotation;
-        rotationBone.transform.rotation = q;
+        rotationBone.transform.rotation = locaterMod.transform.rotation;
     }
 
     void CurrentAnimation()

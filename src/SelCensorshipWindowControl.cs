@@ -182,8 +182,7 @@ public class SelCensorshipWindowControl : MonoBehaviour {
 		closeButton.isEnabled = false;
 		
 		GameObject coinBuyButton = this.transform.parent.FindChild ("CoinPanel/CoinSprite/CoinSprite/BuyCoinButton").gameObject;
-		UIImageButton temp = coinBuyButton.GetComponent<UIImageButton>();
-		temp.isEnabled = false;
+		coinBuyButton.GetComponent<UIImageButton>().isEnabled = false;
 		StartCoroutine (WaitForJumpToNewScene());
 	}
 	

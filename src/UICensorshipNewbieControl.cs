@@ -84,8 +84,7 @@ public class UICensorshipNewbieControl : MonoBehaviour
                 
                 playerControl.currentState = PlayerController.playerState.catching;
                 playerControl.m_arm.SetActive(true);
-                Quaternion mode1Rotation = locaterMod.transform.rotation;
-                playerControl.rotationBone.transform.rotation = mode1Rotation;
+                playerControl.rotationBone.transform.rotation = locaterMod.transform.rotation;
                 playerControl.isNewbieguide = true;
                 // Clearing hadCatch lets this grab register a new catch.
                 playerControl.hadCatch = false;
@@ -102,8 +101,7 @@ public class UICensorshipNewbieControl : MonoBehaviour
                 
                 playerControl.currentState = PlayerController.playerState.catching;
                 playerControl.m_arm.SetActive(true);
-                Quaternion mode1Rotation = locaterMod.transform.rotation;
-                playerControl.rotationBone.transform.rotation = mode1Rotation;
+                playerControl.rotationBone.transform.rotation = locaterMod.transform.rotation;
                 playerControl.isNewbieguide = true;
                 playerControl.hadCatch = false;
                 heroIcon.transform.parent.gameObject.SetActive(false);
@@ -149,8 +147,7 @@ public class UICensorshipNewbieControl : MonoBehaviour
 
 				playerControl.currentState = PlayerController.playerState.catching;
 				playerControl.m_arm.SetActive(true);
-				Quaternion mode1Rotation = locaterMod.transform.rotation;
-				playerControl.rotationBone.transform.rotation = mode1Rotation;
+				playerControl.rotationBone.transform.rotation = locaterMod.transform.rotation;
 				playerControl.isNewbieguide = true;
 				heroIcon.transform.parent.gameObject.SetActive(false);
                 break;

@@ -331,16 +331,14 @@ public class UIEnergyBarControl : MonoBehaviour
 		if(currentUser.EnergyCount >= 5){
 			for(int i = 0; i < energyContainer.transform.childCount - 1;i++){
 				GameObject energySprite = energyContainer.transform.GetChild(i).gameObject;
-				UISprite temp = energySprite.GetComponent<UISprite>();
-				temp.fillAmount = 1;				
+				energySprite.GetComponent<UISprite>().fillAmount = 1;				
 				energySprite.SetActive(true);
 			}
 		}else{
 			for(int i = 0; i < energyContainer.transform.childCount; i++){
 				if((i + 1) <= currentUser.EnergyCount){		
 					GameObject energySprite = energyContainer.transform.GetChild(i).gameObject;
-					UISprite temp = energySprite.GetComponent<UISprite>();
-					temp.fillAmount = 1;				
+					energySprite.GetComponent<UISprite>().fillAmount = 1;				
 					energySprite.SetActive(true);
 				}else if((i + 1) > (int)currentUser.EnergyCount && i <= currentUser.EnergyCount){
 					float myAmount = (float)currentUser.EnergyCount - (int)currentUser.EnergyCount;
@@ -423,8 +421,7 @@ public class UIEnergyBarControl : MonoBehaviour
 			energyInterface.SetActive(true);
 		}
 		
-		BuyEnergyControl ctrl = energyInterface.GetComponent<BuyEnergyControl>();
-		ctrl.ISShow = true;
+		energyInterface.GetComponent<BuyEnergyControl>().ISShow = true;
 	}
 	
 	//使用体力值 num为数量 成功返回true 失败返回false

@@ -218,8 +218,7 @@ public class UpdatePlayerControl : MonoBehaviour
 				playerInfo.SetActive (true);
 		
 				for (int i = 0; i < colorfulLightFather.transform.childCount; i++) {
-						GameObject temp = colorfulLightFather.transform.GetChild (i).gameObject;
-						colorfulLightContainer.Add (temp);
+						colorfulLightContainer.Add (colorfulLightFather.transform.GetChild (i).gameObject);
 				}
 				uiManager = AllUIManager.getInstance ();
 				UIEventListener.Get (nextPageButton.gameObject).onClick = SwitchPlayer;
