@@ -355,7 +355,7 @@ public class AnimationController : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the two-argument version, this one also halves the speed of every clip before the
+    /// Unlike the three-argument version, this one also halves the speed of every clip before the
     /// fade.
     /// </summary>
     private void CorssFadeAnimation(Animation animation, string name, WrapMode mode,float length)

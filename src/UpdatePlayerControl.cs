@@ -32,9 +32,9 @@ public class UpdatePlayerControl : MonoBehaviour
 		//切换升级角色索引.
 		private int playerIndex = 1;
 		
-		//前一页角色切换按钮
-		private UIImageButton nextPageButton;
 		//后一页角色切换按钮
+		private UIImageButton nextPageButton;
+		//前一页角色切换按钮
 		private UIImageButton previousPageButton;
 		//购买金币按钮
 		private UIImageButton buyCoinButton;
