@@ -128,8 +128,8 @@ public class ModeSelectionInterfaceControl : MonoBehaviour
         // never stacks a duplicate screen.
         if (buyCoinInterface == null)
         {
-            Transform a = this.transform.FindChild("BuyCoinInterface(Clone)");
-            if (a == null)
+            Transform existingClone = this.transform.FindChild("BuyCoinInterface(Clone)");
+            if (existingClone == null)
             {
                 Object obj = Resources.Load("Prefabs/UI/BuyCoinInterface");
                 buyCoinInterface = (GameObject)Instantiate(obj);
@@ -144,7 +144,7 @@ public class ModeSelectionInterfaceControl : MonoBehaviour
             }
             else
             {
-                buyCoinInterface = a.gameObject;
+                buyCoinInterface = existingClone.gameObject;
             }
         }
         BuyCoinInterfaceControl control = buyCoinInterface.transform.GetComponent<BuyCoinInterfaceControl>();
@@ -162,8 +162,8 @@ public class ModeSelectionInterfaceControl : MonoBehaviour
 
         if (achievementInterface == null)
         {
-            Transform a = this.transform.FindChild("AchievementInterface(Clone)");
-            if (a == null)
+            Transform existingClone = this.transform.FindChild("AchievementInterface(Clone)");
+            if (existingClone == null)
             {
                 Object obj = Resources.Load("Prefabs/UI/AchievementInterface");
                 achievementInterface = (GameObject)Instantiate(obj);
@@ -174,7 +174,7 @@ public class ModeSelectionInterfaceControl : MonoBehaviour
             }
             else
             {
-                achievementInterface = a.gameObject;
+                achievementInterface = existingClone.gameObject;
             }
         }
 
@@ -192,8 +192,8 @@ public class ModeSelectionInterfaceControl : MonoBehaviour
 
         if (skillInterface == null)
         {
-            Transform a = this.transform.FindChild("SkillInterface(Clone)");
-            if (a == null)
+            Transform existingClone = this.transform.FindChild("SkillInterface(Clone)");
+            if (existingClone == null)
             {
                 Object obj = Resources.Load("Prefabs/UI/SkillInterface");
                 skillInterface = (GameObject)Instantiate(obj);
@@ -204,7 +204,7 @@ public class ModeSelectionInterfaceControl : MonoBehaviour
             }
             else
             {
-                skillInterface = a.gameObject;
+                skillInterface = existingClone.gameObject;
             }
         }
 
